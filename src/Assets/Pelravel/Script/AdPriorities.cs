@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+
+namespace MelvoVel.Ads
+{
+	[Serializable]
+	public class AdPriorities
+	{
+		public enum Device
+		{
+			Android,
+			iOS
+		}
+
+		public AdPriority android;
+		public AdPriority ios;
+
+		public AdNetworks.Name[] GetNetworkNamesByAdType(AdType type)
+		{
+			return android.GetNetworksByAdType (type);
+		}
+
+		public void GetNetworkNames(out AdNetworks.Name[] banner, out AdNetworks.Name[] interstital, out AdNetworks.Name[] rewardVideo)
+		{
+			AdPriority p = android;
+			p.GetNetworks (out banner, out interstital, out rewardVideo);
+		}
+
+		public AdPriority GetAdPriority()
+		{
+			return android;
+		}
+
+		public List<AdNetworks.Name> GetAllAdNetworkNames()
+		{
+			return android.GetAllNetworks ();
+		}
+
+		public bool IsNetworkNameAvailable(AdNetworks.Name adNetworkName)
+		{
+			List<AdNetworks.Name> networks = GetAllAdNetworkNames ();
+			for (int i = 0; i < networks.Count; i++) {
+				if (networks [i] == adNetworkName) {
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+}

@@ -1,0 +1,109 @@
+using UnityEngine;
+using System;
+
+namespace MelvoVel.Ads
+{
+	[Serializable]
+	public class AppLovinAd : IAdNetwork, IInterstitialAd, IRewardVideoAd
+	{
+		[SerializeField]
+		bool enable = true;
+		[SerializeField]
+		AdNetworks.Name networkName = AdNetworks.Name.Applovin;
+		[SerializeField]
+		Id id;
+
+		bool isRegisteredEvents;
+		bool init;
+
+		public AdNetworks.Name GetName()
+		{
+			return networkName;
+		}
+
+		public bool IsEnable()
+		{
+			return enable;
+		}
+
+		public void SetIds(Id id)
+		{
+			this.id = id;
+		}
+
+		public bool IsAvailableRewardVideo()
+		{
+			if (!enable) {
+				AdManager.Debug ("Applovin Not Enable");
+				return false;
+			}
+			if (AppLovin.IsIncentInterstitialReady()) {
+				AdManager.Debug ("AppLovin RewardVideo Available");
+				return true;
+			} else {
+				AdManager.Debug ("Applovin RewardVideo Not Available");
+				InitializeRewardVideo ();
+				return false;
+			}
+		}
+
+		public bool IsAvailableInterstitial()
+		{
+			if (!enable) {
+				AdManager.Debug ("Applovin Not Enable");
+				return false;
+			}
+			if (AppLovin.HasPreloadedInterstitial()) {
+				AdManager.Debug ("AppLovin Interstitial Available");
+				return true;
+			} else {
+				AdManager.Debug ("AppLovin Interstitial Not Available");
+				FetchInterstitial ();
+				return false;
+			}
+		}
+
+		public void InitializeSdk()
+		{
+			if (!init) {
+				init = true;
+				AppLovin.SetSdkKey (id.GetPlatformBasedId ());
+				AppLovin.InitializeSdk ();
+			}
+		}
+
+		public void InitializeRewardVideo()
+		{
+			AppLovin.LoadRewardedInterstitial ();
+			AdManager.Debug ("Applovin Reward Video Requesting");
+		}
+		
+		public void ShowRewardVideo()
+		{
+			AppLovin.ShowRewardedInterstitial ();
+			AdManager.Debug ("Applovin Reward Video Shown");
+		}
+
+		public void FetchInterstitial()
+		{
+			AppLovin.PreloadInterstitial ();
+			AdManager.Debug ("Applovin Interstitial Requesting");
+		}
+
+		public void ShowInterstitial()
+		{
+			AppLovin.ShowInterstitial ();
+			AdManager.Debug ("Applovin Interstital Shown");
+		}
+
+		public void RegisterEvents()
+		{
+
+		}
+
+		public void DeregisterEvents()
+		{
+			
+		}
+	}
+}

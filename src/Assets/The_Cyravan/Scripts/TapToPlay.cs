@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TapToPlay : MonoBehaviour
+{	
+	public void OnDeactive()
+	{
+		gameObject.SetActive (false);
+	}
+}

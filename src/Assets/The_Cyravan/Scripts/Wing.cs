@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class Wing : MonoBehaviour 
+{
+	public Collider2D collider2D;
+
+	public float frequency;
+	public float distance;
+	public Transform leftT;
+	public Transform rightT;
+	public SpriteRenderer leftSprite;
+	public SpriteRenderer rightSprite;
+
+	float z;
+	public bool rotate;
+	Vector3 temp;
+
+	void Update ()
+	{	if (rotate) {
+						z += Time.deltaTime * frequency;
+						temp.z = Mathf.Sin (z) * distance;
+						leftT.localRotation = Quaternion.Euler (temp);
+						temp.z = Mathf.Sin (z) * distance * -1;
+						rightT.localRotation = Quaternion.Euler (temp);
+				}
+	}
+
+	public bool IsActive()
+	{
+		return gameObject.activeSelf;
+	}
+
+	public static bool IsAvailable()
+	{
+		return Random.Range (0, 100) < 30 ? true : false;
+	}
+
+	public void SetActive(bool b)
+	{
+		gameObject.SetActive (b);
+		collider2D.enabled = b;
+		rotate = b;
+	}
+}

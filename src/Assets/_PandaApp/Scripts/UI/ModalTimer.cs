@@ -1,0 +1,70 @@
+using UnityEngine;
+using System;
+using UnityEngine.UI;
+using MelvoVel.Foundation;
+
+public class ModalTimer : MonoBehaviour
+{
+    public bool isActive
+    {
+        get { return isSet; }
+    }
+    
+    bool isSet;
+    float counter;
+    float time;
+    Action timeOutAction;
+    Image timerImage;
+
+    void Awake()
+    {
+        enabled = false;
+    }
+
+    public void Set(Image timerFillImage, float timeOutDelay, Action timeOutAction)
+    {
+        time = timeOutDelay;
+        counter = 0f;
+        this.timeOutAction = timeOutAction;
+        timerImage = timerFillImage;
+        timerImage.fillAmount = 0f;
+        enabled = false;
+    }
+
+    public void Run()
+    {
+        enabled = true;
+        isSet = true;
+    }
+
+    public void Stop()
+    {
+        if (isSet)
+        {
+            enabled = false;
+            isSet = false;
+        }
+    }
+
+    void Update()
+    {
+        if (isSet)
+        {
+            counter += Time.deltaTime;
+            if (counter <= time)
+            {
+                timerImage.fillAmount = counter / time;
+            }
+            else
+            {
+                isSet = false;
+                timeOutAction();
+                enabled = false;
+            }
+        }
+        else
+        {
+            enabled = false;
+        }
+    }
+}

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class ObjectRecycler <T> where T : MonoBehaviour
+{
+    [SerializeField] private GameObject parent;
+    [SerializeField] private T objectToRecycle;
+    private List<T> objectList;
+    private int total;
+
+    public ObjectRecycler(GameObject parentObject, T objectToRecycle, int totalObject)
+    {
+        objectList = new List<T>(totalObject);
+
+        this.objectToRecycle = objectToRecycle;
+        parent = parentObject;
+
+        for (int i = 0; i < totalObject; i++)
+        {
+            T go = GameObject.Instantiate(objectToRecycle) as T;
+            go.transform.SetParent(parentObject.transform, true);
+            go.gameObject.SetActive(false);
+            objectList.Add(go);
+        }
+    }
+
+    public T GetFreeObject()
+    {
+        T r = null;
+        total = objectList.Count;
+        
+        for (int i = 0; i < total; i++)
+        {
+            if (objectList[i] != null)
+            {
+                if (!objectList[i].gameObject.activeSelf)
+                {
+                    r = objectList[i];
+                    break;
+                }
+            }
+        }
+
+        if (r == null)
+        {
+            r = GameObject.Instantiate(objectToRecycle) as T;
+            r.transform.SetParent(parent.transform, true);
+            objectList.Add(r);
+            r.gameObject.SetActive(true);
+        }
+
+        return r;
+    }
+
+    public List<T> GetActiveObjects()
+    {
+        List<T> l = new List<T>();
+        for (int i = 0; i < objectList.Count; i++)
+        {
+            if (objectList[i].gameObject.activeSelf)
+            {
+                l.Add(objectList[i]);
+            }
+        }
+
+        return l;
+    }
+
+    public List<T> GetObjectList()
+    {
+        return objectList;
+    }
+
+    public int Count()
+    {
+        return objectList.Count;
+    }
+
+    public void SetActive(bool b)
+    {
+        for (int i = 0; i < objectList.Count; i++)
+        {
+            objectList[i].gameObject.SetActive(b);
+        }
+    }
+
+    public void Create(int amount = 1)
+    {
+        objectList = new List<T>(amount);
+
+        for (int i = 0; i < amount; i++)
+        {
+            T go = GameObject.Instantiate(objectToRecycle) as T;
+            go.transform.SetParent(parent.transform, true);
+            go.gameObject.SetActive(false);
+            objectList.Add(go);
+        }
+    }
+}

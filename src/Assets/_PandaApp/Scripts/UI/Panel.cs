@@ -1,0 +1,129 @@
+using System;
+using MelvoVel.Foundation;
+using UnityEngine;
+
+public class Panel : MonoBehaviour
+{
+    [SerializeField] private GameObject panel;
+    [SerializeField] protected float transitionTime;
+    [SerializeField] protected Vector3 start;
+    [SerializeField] protected Vector3 end;
+    [SerializeField] protected Vector3 home;
+    [SerializeField] protected GameObject[] objectsToHideOnOpen;
+    [SerializeField] protected GameObject[] objectsToHideOnOpenFinish;
+    [SerializeField] protected GameObject[] objectsToHideOnClose;
+    [SerializeField] protected GameObject[] objectsToHideOnCloseFinish;
+    [SerializeField] protected GameObject[] objectsToShowOnOpen;
+    [SerializeField] protected GameObject[] objectsToShowOnOpenFinish;
+    [SerializeField] protected GameObject[] objectsToShowOnClose;
+    [SerializeField] protected GameObject[] objectsToShowOnCloseFinish;
+    [SerializeField] protected bool transition = true;
+    protected Transform mainCam;
+    private bool init;
+    private static Panel current;
+    private int total;
+    [SerializeField] private bool isOpen;
+
+    protected virtual void Start()
+    {
+        if (!init)
+            panel.SetActive(false);
+    }
+
+    public static Panel GetCurrentPanel()
+    {
+        return current;
+    }
+    
+    public bool IsOpen()
+    {
+        return isOpen;
+    }
+
+    public virtual void Open()
+    {
+        if (UiManager.eligibleForClick)
+        {
+            UiManager.eligibleForClick = false;
+
+            if (!GameManager.FirstTutorialWasPlayed())
+                GameManager.SetFirstTutorial();
+
+            init = !init ? true : false;
+            panel.SetActive(true);
+            current = this;
+            OnOpenStart();
+            SoundManager.Play(SoundName.Button);
+
+            if (transition)
+            {
+                mainCam = Camera.main.transform;
+                Helper.Animate(this, transitionTime, t => mainCam.position = Vector3.Lerp(start, end, t), OnOpenFinish);
+            }
+            else
+                OnOpenFinish();
+        }
+    }
+
+    void LoopObjects(GameObject[] objs, bool hideOrShow)
+    {
+        total = objs.Length;
+
+        for (int i = 0; i < total; i++)
+            objs[i].SetActive(hideOrShow);
+    }
+
+    public virtual void OnOpenStart()
+    {
+        LoopObjects(objectsToHideOnOpen, false);
+        LoopObjects(objectsToShowOnOpen, true);
+    }
+
+    public virtual void OnCloseStart()
+    {
+        LoopObjects(objectsToHideOnClose, false);
+        LoopObjects(objectsToShowOnClose, true);
+    }
+
+    public virtual void OnOpenFinish()
+    {
+        UiManager.eligibleForClick = true;
+        isOpen = true;
+
+        LoopObjects(objectsToHideOnOpenFinish, false);
+        LoopObjects(objectsToShowOnOpenFinish, true);
+    }
+
+    public virtual void OnCloseFinish()
+    {
+        UiManager.eligibleForClick = true;
+        gameObject.SetActive(false);
+
+        LoopObjects(objectsToHideOnCloseFinish, false);
+        LoopObjects(objectsToShowOnCloseFinish, true);
+    }
+
+    public virtual void SetActive(bool b)
+    {
+        isOpen = b;
+        panel.SetActive(b);
+    }
+    
+    public virtual void Close()
+    {
+        isOpen = false;
+        OnCloseStart();
+        current = null;
+
+        if (!name.Equals("gameplay_panel"))
+            SoundManager.Play(SoundName.Button);
+
+        if (transition)
+        {
+            mainCam = Camera.main.transform;
+            Helper.Animate(this, transitionTime, t => mainCam.position = Vector3.Lerp(end, home, t), OnCloseFinish);
+        }
+        else
+            OnCloseFinish();
+    }
+}
