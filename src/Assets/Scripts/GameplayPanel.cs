@@ -122,9 +122,9 @@ public class GameplayPanel : Panel, IGameEndHandler, IGamePauseHandler, IGameRes
 						view = UiViewName.Menu
 				};
 
-				UiManager.ChangeView (targetSceneView, transitionComplete: delegate () {
+				UiManager.ChangeView (targetSceneView, _endAction: delegate () {
 						Close ();
-				}, noAnim: true, delayAnim: true);
+				}, _transition: false);
 		}
 
 		public void OnStoreBalanceChanged (int balance, int amountAdded)

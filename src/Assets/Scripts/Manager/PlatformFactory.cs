@@ -199,7 +199,7 @@ public class PlatformFactory : MonoBehaviour
         Direction side = Direction.None;
         tempPos = VECTOR.V3_0;
 
-        this.Animate(0.2f, (t) =>
+        Helper.Animate(this, 0.2f, (t) =>
         {
             //Platfroms are positioned to out of the game view for main menu has circle that hides them. It is reversed.
             for (int a = 0; a < 9; a++)

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using MelvoVel.Foundation;
 using MelvoVel.Ads;
-using MelvoVel.Foundation.EngagementEvents;
 
 public class ModalManager : Singleton<ModalManager>
 {

@@ -2,7 +2,6 @@ using System;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GameCenter;
 
 namespace MelvoVel.Foundation
 {

@@ -1,0 +1,7 @@
+namespace MelvoVel.HouseAd
+{
+    public interface IFeaturedAdCloseHandler
+    {
+        void OnCloseFeaturedAdUi();
+    }
+}
