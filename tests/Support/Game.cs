@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+
+// The built start (example/) in a child process with its own data folder: commands in, screen out.
+public sealed class Game : IDisposable
+{
+    readonly Process process;
+    public readonly string Data;
+    public readonly List<string> Output = new List<string>();
+
+    public Game(int seed = 1, JsonObject prefs = null, Dictionary<string, string> env = null, string data = null)
+    {
+        Data = data ?? NewFolder();
+        if (prefs != null) File.WriteAllText(Path.Combine(Data, "PlayerPrefs.json"), prefs.ToJsonString());
+        ProcessStartInfo start = new ProcessStartInfo("dotnet")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            UseShellExecute = false
+        };
+        start.ArgumentList.Add(ExamplePath());
+        start.ArgumentList.Add("--seed");
+        start.ArgumentList.Add(seed.ToString());
+        start.Environment["UNITY_PERSISTENT_DATA_PATH"] = Data;
+        if (env != null)
+            foreach (KeyValuePair<string, string> pair in env) start.Environment[pair.Key] = pair.Value;
+        process = Process.Start(start);
+        Do("wait 0");
+    }
+
+    public static string NewFolder()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "program-game-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        return folder;
+    }
+
+    static string ExamplePath()
+    {
+        string baseDir = AppContext.BaseDirectory;
+        string config = new DirectoryInfo(baseDir).Parent.Name;
+        DirectoryInfo root = new DirectoryInfo(baseDir);
+        while (!File.Exists(Path.Combine(root.FullName, "Program.sln"))) root = root.Parent;
+        return Path.Combine(root.FullName, "example", "bin", config, "net10.0", "Example.dll");
+    }
+
+    // PlayerPrefs as the game keeps them: ints and strings.
+    public static JsonObject Prefs(params (string key, object value)[] entries)
+    {
+        JsonObject prefs = new JsonObject();
+        foreach ((string key, object value) in entries)
+            prefs[key] = value is int i ? new JsonObject { ["int"] = i } : new JsonObject { ["string"] = value.ToString() };
+        return prefs;
+    }
+
+    // Saved stats of the game's one level, with the first tutorial already seen.
+    public static JsonObject Saved(int best = 0, int played = 0, int rubies = 0, params (string key, object value)[] more)
+    {
+        string stats = "{\"bestScore\":" + best + ",\"lastScore\":0,\"totalScore\":" + best * played + ",\"totalPlayed\":" + played + ",\"totalTimespent\":0}";
+        return Prefs(new[] { ("first_tutorial", (object)1), ("level1_stat_data", stats), ("soomla_balance_currency_ruby", rubies) }.Concat(more).ToArray());
+    }
+
+    // Runs one command and returns what it printed.
+    public List<string> Do(string command)
+    {
+        process.StandardInput.WriteLine(command);
+        process.StandardInput.WriteLine("wait 0");
+        process.StandardInput.Flush();
+        List<string> lines = new List<string>();
+        bool echoed = command == "wait 0";
+        string line;
+        while ((line = process.StandardOutput.ReadLine()) != null)
+        {
+            Output.Add(line);
+            if (!echoed && line == "> " + command) echoed = true;
+            else if (echoed && line == "> wait 0") break;
+            else lines.Add(line);
+        }
+        return lines;
+    }
+
+    public List<string> Run(params string[] commands)
+    {
+        return commands.SelectMany(Do).ToList();
+    }
+
+    public List<string> Show()
+    {
+        return Do("show");
+    }
+
+    public string Text(string name)
+    {
+        string prefix = "text " + name + ": ";
+        string line = Show().FirstOrDefault(l => l.StartsWith(prefix));
+        return line == null ? null : line.Substring(prefix.Length);
+    }
+
+    public bool Visible(string button)
+    {
+        string line = Show().First(l => l.StartsWith("buttons:"));
+        return line.Substring(8).Split(',').Select(b => b.Trim()).Contains(button);
+    }
+
+    public static float[] Numbers(string line)
+    {
+        return Regex.Matches(line, @"-?\d+\.\d+").Select(m => float.Parse(m.Value, CultureInfo.InvariantCulture)).ToArray();
+    }
+
+    // Opens the game: the tutorial was seen, so play goes straight to a round; a tap starts it.
+    public void StartRound()
+    {
+        Run("click play", "wait 0.5", "tap", "wait 0.1");
+    }
+
+    // Waits on the moving platform, then jumps to land on the next one: at `offset` from its centre
+    // toward the side the player comes from, or where both rays find it and the rise clears its edge.
+    public void JumpToNext(float? offset = null)
+    {
+        for (int frame = 0; frame < 300; frame++)
+        {
+            List<string> screen = Show();
+            string player = screen.First(l => l.StartsWith("player:"));
+            int on = int.Parse(Regex.Match(player, @"on platform (\d+)").Groups[1].Value);
+            float[] next = Numbers(screen.First(l => l.StartsWith("platform " + (on + 1) + ":")));
+            float dir = screen.First(l => l.StartsWith("platform " + (on + 1) + ":")).Contains(" Left") ? -1f : 1f;
+            float half = next[2] / 2f, low = Math.Max(0.3f - half, half - 0.82f);
+            float land = next[0] - dir * (offset ?? (low + half - 0.3f) / 2f);
+            float from = land - dir * 2.25f, x = Numbers(player)[0];
+            if (dir < 0 ? x <= from : x >= from)
+            {
+                Do("tap");
+                return;
+            }
+            Do("wait 0.0167");
+        }
+        throw new Exception("the platform never came to the jump");
+    }
+
+    public void Dispose()
+    {
+        try
+        {
+            if (!process.HasExited)
+            {
+                process.StandardInput.WriteLine("quit");
+                process.StandardInput.Close();
+                Output.AddRange(process.StandardOutput.ReadToEnd().Split('\n').Where(l => l.Length > 0));
+                if (!process.WaitForExit(10000)) process.Kill();
+            }
+        }
+        catch (IOException)
+        {
+        }
+        process.Dispose();
+    }
+}
