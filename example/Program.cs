@@ -64,6 +64,11 @@ public static class Program
         return 0;
     }
 
+    static string Position(string name, Vector3 p)
+    {
+        return string.Format(CultureInfo.InvariantCulture, "{0}: ({1:0.00}, {2:0.00})", name, p.x, p.y);
+    }
+
     static string Name(UnityEngine.Object o)
     {
         return o == null ? "-" : o.name;
@@ -91,6 +96,14 @@ public static class Program
         if (ModalManager.isOpenModal) Console.WriteLine("modal: " + GameObject.Find("modal_title")?.GetComponent<Text>().text);
         if (ModalManager.isOpenLoader) Console.WriteLine("loader");
 
+        Console.WriteLine("backgrounds: " + string.Join(", ", Scene.backgrounds.backgrounds.Where(b => b.gameObject.activeSelf).Select(b => b.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture))));
+        foreach (Background b in Scene.backgrounds.backgrounds)
+        {
+            if (b.HasAirplane() && b.airplane.gameObject.activeInHierarchy) Console.WriteLine(Position("airplane", b.airplane.transform.position));
+            if (b.HasCar() && b.car.gameObject.activeInHierarchy) Console.WriteLine(Position("car", b.car.transform.position));
+        }
+        Console.WriteLine("trees: " + string.Join(", ", Scene.trees.trees.Select(t => t.transform.localRotation.eulerAngles.z.ToString("0.0", CultureInfo.InvariantCulture))));
+        Console.WriteLine("parallax: " + string.Join(", ", Enumerable.Range(0, Scene.parallaxer.transform.childCount).Select(i => Scene.parallaxer.transform.GetChild(i)).Select(t => t.name + " " + t.position.y.ToString("0.00", CultureInfo.InvariantCulture))));
         Vector3 cam = Scene.camera.transform.position;
         Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera: ({0:0.00}, {1:0.00})", cam.x, cam.y));
         Player p = Scene.player;

@@ -85,6 +85,18 @@ public sealed class Game : IDisposable
         return lines;
     }
 
+    public bool Exited()
+    {
+        return process.WaitForExit(10000);
+    }
+
+    // The saved stats of the game's level, as PlayerPrefs hold them.
+    public JsonNode Stats()
+    {
+        JsonNode prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(Data, "PlayerPrefs.json")));
+        return JsonNode.Parse(prefs["level1_stat_data"]["string"].GetValue<string>());
+    }
+
     public List<string> Run(params string[] commands)
     {
         return commands.SelectMany(Do).ToList();
@@ -119,20 +131,22 @@ public sealed class Game : IDisposable
         Run("click play", "wait 0.5", "tap", "wait 0.1");
     }
 
-    // Waits on the moving platform, then jumps to land on the next one: at `offset` from its centre
-    // toward the side the player comes from, or where both rays find it and the rise clears its edge.
-    public void JumpToNext(float? offset = null)
+    // Waits on the moving platform, then jumps to land on the next one at `offset` from its centre
+    // toward the side the player comes from; by default where both rays find it and the rise clears
+    // its near edge. A jump covers 4 units across, 1.2 of them while rising past the platform's top
+    // (`below`: 0.7, where a rise meets it from underneath).
+    public void JumpToNext(float? offset = null, bool below = false)
     {
         for (int frame = 0; frame < 300; frame++)
         {
             List<string> screen = Show();
             string player = screen.First(l => l.StartsWith("player:"));
             int on = int.Parse(Regex.Match(player, @"on platform (\d+)").Groups[1].Value);
-            float[] next = Numbers(screen.First(l => l.StartsWith("platform " + (on + 1) + ":")));
-            float dir = screen.First(l => l.StartsWith("platform " + (on + 1) + ":")).Contains(" Left") ? -1f : 1f;
-            float half = next[2] / 2f, low = Math.Max(0.3f - half, half - 0.82f);
-            float land = next[0] - dir * (offset ?? (low + half - 0.3f) / 2f);
-            float from = land - dir * 2.25f, x = Numbers(player)[0];
+            string line = screen.First(l => l.StartsWith("platform " + (on + 1) + ":"));
+            float[] next = Numbers(line);
+            float dir = line.Contains(" Left") ? -1f : 1f, half = next[2] / 2f;
+            float land = next[0] - dir * (offset ?? (Math.Max(0.3f - half, half - 2.45f) + half - 0.3f) / 2f);
+            float from = land - dir * (below ? 0.7f : 3.97f), x = Numbers(player)[0];
             if (dir < 0 ? x <= from : x >= from)
             {
                 Do("tap");
