@@ -91,6 +91,7 @@ public static class Program
             RawImage raw = go.GetComponent<RawImage>();
             if (raw != null && raw.texture != null) Console.WriteLine("image " + go.name + ": " + raw.texture.width + "x" + raw.texture.height);
         }
+        foreach (ScrollRect scroll in active.Select(o => o.GetComponent<ScrollRect>()).Where(x => x != null)) Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "list {0} at {1:0.00}", scroll.content.name, scroll.content.anchoredPosition.x));
         string playing = string.Join(", ", Engine.Objects.SelectMany(o => o.GetComponentsInChildren<AudioSource>(true)).Distinct().Where(a => a.isPlaying).Select(a => a.clip.name));
         if (playing.Length > 0) Console.WriteLine("playing: " + playing);
         if (ModalManager.isOpenModal) Console.WriteLine("modal: " + GameObject.Find("modal_title")?.GetComponent<Text>().text);
@@ -107,12 +108,13 @@ public static class Program
         Vector3 cam = Scene.camera.transform.position;
         Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera: ({0:0.00}, {1:0.00})", cam.x, cam.y));
         Player p = Scene.player;
+        Platform carrier = p.transform.parent.GetComponent<Platform>();
         Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "player: ({0:0.00}, {1:0.00}) {2} {3}{4}", p.transform.position.x, p.transform.position.y,
-            p.sprite.enabled ? Name(p.sprite.sprite) : "destroyed", p.isPlayerOnPlatform ? "on platform " + p.lastStandPlatform.platformNo : "in the air", p.shieldActivated ? " shield" : ""));
+            p.sprite.enabled ? Name(p.sprite.sprite) : "destroyed", p.isPlayerOnPlatform ? "on platform " + (carrier ?? p.lastStandPlatform).platformNo : "in the air", p.shieldActivated ? " shield" : ""));
         foreach (Platform platform in active.Select(o => o.GetComponent<Platform>()).Where(x => x != null).OrderBy(x => x.platformNo))
         {
             string items = string.Join("", new[] { platform.ruby.IsActive() ? " ruby" : "", platform.spike.IsActive() ? " spike" : "", platform.spring.IsActive() ? " spring" : "",
-                platform.wing.IsActive() ? " wing" : "", platform.shield.gameObject.activeSelf ? " shield" : "", platform.enemy.IsActive() ? " enemy" : "",
+                platform.wing.IsActive() ? " wing" : "", platform.shield.gameObject.activeSelf ? " shield" : "", platform.enemy.IsActive() ? (platform.enemy.collider2d.enabled ? " enemy" : " fallen enemy") : "",
                 platform.hasBestScoreStand ? " best" : "", platform.isMove ? string.Format(CultureInfo.InvariantCulture, " moving {0:0.00}", platform.speed) : "", platform.used ? " used" : "" });
             Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "platform {0}: ({1:0.00}, {2:0.00}) width {3:0.00} {4}{5}", platform.platformNo,
                 platform.transform.position.x, platform.transform.position.y, platform.spriteRenderer.bounds.size.x, platform.side, items));

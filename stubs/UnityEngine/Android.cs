@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.AndroidJavaClass/AndroidJavaObject: the device and the game's Java plugin
 // are not here. It answers the plugin calls the game's Helper makes: a permission is granted once
-// requested (the object named in the request then gets its granted message), a share is printed with
-// its title, text and image size, an alert dialog is printed.
+// requested (the request is printed, then the object named in it gets its granted message), a share
+// is printed with its title, text and image size, an alert dialog is printed.
 using System;
 using System.Collections.Generic;
 using UnityHost;
@@ -31,6 +31,7 @@ namespace UnityEngine
             {
                 string permission = (string)args[0], receiver = (string)args[1], grantedMessage = (string)args[2];
                 granted.Add(permission);
+                Engine.Print("permission asked: " + permission);
                 Engine.Later(() => GameObject.Find(receiver).SendMessage(grantedMessage, permission));
             }
             else if (method == "shareImage")

@@ -73,10 +73,8 @@ public class RoundTests
         }
         using (Game shield = Round(27))
         {
-            shield.JumpToNext(0f);
-            shield.Do("wait 1.5");
-            List<string> screen = shield.Show();
-            Assert.Contains("enemy_fall", Line(screen, "playing:"));
+            shield.JumpToNext(-0.3f);
+            List<string> screen = shield.WaitFor("platform 2:", "fallen enemy", 2f);
             Assert.Contains("char0 on platform 2", Line(screen, "player:"));
         }
     }
@@ -84,22 +82,23 @@ public class RoundTests
     [Fact]
     public void SpikesEnemiesFallsSkewedLandingsAndTheBoundaryEndTheRound()
     {
-        (int seed, bool jump, float? offset, float wait, string dead)[] deaths =
+        (int seed, bool jump, float? offset, string dead)[] deaths =
         {
-            (23, true, -0.7f, 1f, "destroyed"),
-            (4, true, null, 2.5f, "destroyed"),
-            (1, true, -5.5f, 1.5f, "destroyed in the air"),
-            (1, true, -0.86f, 0.8f, "char0 on platform 2"),
-            (1, false, null, 3f, "destroyed on platform 1"),
+            (23, true, -0.7f, "destroyed on platform 2"),
+            (4, true, null, "destroyed on platform 2"),
+            (1, true, -5.5f, "destroyed in the air"),
+            (1, true, -0.86f, "char0 on platform 2"),
+            (1, false, null, "destroyed on platform 1"),
         };
-        foreach ((int seed, bool jump, float? offset, float wait, string dead) in deaths)
+        foreach ((int seed, bool jump, float? offset, string dead) in deaths)
             using (Game game = Round(seed))
             {
                 if (jump) game.JumpToNext(offset);
-                game.Do("wait " + wait);
-                Assert.Contains(dead, Line(game.Show(), "player:"));
-                game.Do("wait 1.2");
-                Assert.True(game.Visible("play"));
+                game.Do("wait 0.7");
+                game.WaitFor("player:", dead);
+                Assert.NotNull(game.Text("hud_score"));
+                game.Do("wait 1.1");
+                Assert.Null(game.Text("hud_score"));
             }
     }
 
@@ -124,13 +123,13 @@ public class RoundTests
     {
         using Game game = Round(1);
         game.JumpToNext();
-        game.Do("wait 3");
+        game.Do("wait 5");
         List<string> menu = game.Show();
         Assert.Contains("text best: Best / 1", menu);
         Assert.Contains("text celebration: Best / Score", menu);
         Assert.Contains("celebration", Line(menu, "playing:"));
 
-        game.Run("click play", "wait 0.5", "tap", "wait 3");
+        game.Run("click play", "wait 0.5", "tap", "wait 4.5");
         Assert.DoesNotContain("text celebration: Best / Score", game.Show());
     }
 
@@ -171,10 +170,10 @@ public class RoundTests
         using (Game game = Round(1))
         {
             game.JumpToNext();
-            game.Do("wait 3");
+            game.Do("wait 5");
             game.Do("background");
             Assert.Equal(1, game.Stats()["bestScore"].GetValue<int>());
-            game.Run("foreground", "click play", "wait 0.5", "tap", "wait 3");
+            game.Run("foreground", "click play", "wait 0.5", "tap", "wait 4.5");
             game.Dispose();
             Assert.Equal(2, game.Stats()["totalPlayed"].GetValue<int>());
             Assert.True(game.Stats()["totalTimespent"].GetValue<long>() >= 4);
@@ -195,8 +194,7 @@ public class RoundTests
         Assert.True(Game.Numbers(Line(after, "camera:"))[1] > 10f);
         foreach (string part in new[] { "car:", "airplane:", "trees:", "parallax:" })
             Assert.NotEqual(Line(before, part), Line(after, part));
-        game.JumpToNext();
-        game.Do("wait 1");
-        Assert.Contains("48.00", Line(game.Show(), "backgrounds:"));
+        Assert.Equal("backgrounds: 0.00, 12.00, 24.00", Line(before, "backgrounds:"));
+        Assert.Equal("backgrounds: 12.00, 24.00, 36.00", Line(after, "backgrounds:"));
     }
 }

@@ -157,8 +157,25 @@ public sealed class Game : IDisposable
         throw new Exception("the platform never came to the jump");
     }
 
+    // Lets time pass, a tenth of a second at a time, until a screen line shows what is awaited.
+    public List<string> WaitFor(string start, string part, float seconds = 5f)
+    {
+        for (float t = 0f; t < seconds; t += 0.1f)
+        {
+            List<string> screen = Show();
+            string line = screen.FirstOrDefault(l => l.StartsWith(start));
+            if (line != null && line.Contains(part)) return screen;
+            Do("wait 0.1");
+        }
+        throw new Exception("no " + start + " with " + part + " in " + seconds + " s");
+    }
+
+    bool disposed;
+
     public void Dispose()
     {
+        if (disposed) return;
+        disposed = true;
         try
         {
             if (!process.HasExited)

@@ -113,7 +113,7 @@ public class GiftOffer : MonoBehaviour
 			}
 			else
 			{
-				isAvailableVideoCoinGift = !StoreManager.HasBought("com.ralvetro.boowee.removead") && MelvoVel.Ads.AdManager.IsAvailableRewardVideo();
+				isAvailableVideoCoinGift = !StoreManager.HasBought("com.thecyravan.boowee.removead") && MelvoVel.Ads.AdManager.IsAvailableRewardVideo();
 				
 				if (isAvailableVideoCoinGift)
 				{

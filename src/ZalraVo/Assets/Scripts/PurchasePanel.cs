@@ -82,7 +82,7 @@ public class PurchasePanel : Panel, IStoreBalanceChangeHandler, IStoreBalanceIns
 			
 		StoreManager.SetEventListener(this);
 		
-		adRemoveButton.SetActive(!StoreManager.HasBought("com.ralvetro.boowee.removead"));
+		adRemoveButton.SetActive(!StoreManager.HasBought("com.thecyravan.boowee.removead"));
 		balanceText.text = StoreManager.GetBalance().ToString();
 		
 		title.text = LocaleManager.Translate("purchase");
@@ -186,7 +186,7 @@ public class PurchasePanel : Panel, IStoreBalanceChangeHandler, IStoreBalanceIns
 	{
 		if (success)
 		{
-			if (StoreManager.HasBought("com.ralvetro.boowee.removead"))
+			if (StoreManager.HasBought("com.thecyravan.boowee.removead"))
 			{
 				MelvoVel.Ads.AdManager.HideBanner();
 				MelvoVel.Ads.AdManager.RemoveAd(true);
@@ -223,7 +223,7 @@ public class PurchasePanel : Panel, IStoreBalanceChangeHandler, IStoreBalanceIns
 		{
 			self.OnStoreBalanceInsufficient(balance);
 			
-			bool hasBoughtAdRemovePackage = StoreManager.HasBought("com.ralvetro.boowee.removead");
+			bool hasBoughtAdRemovePackage = StoreManager.HasBought("com.thecyravan.boowee.removead");
 			bool areEuqaled = uiItem.Equals(self.lastClickedUiItem);
 			
 			if (!hasBoughtAdRemovePackage) 
@@ -369,7 +369,7 @@ public class PurchasePanel : Panel, IStoreBalanceChangeHandler, IStoreBalanceIns
 		    ModalManager.DisplayLoader(true);
 			UiManager.eligibleForClick = false;
 			
-			StoreManager.BuyItem("com.ralvetro.boowee.removead", delegate (bool success)
+			StoreManager.BuyItem("com.thecyravan.boowee.removead", delegate (bool success)
 			{
 				UiManager.eligibleForClick = true;
 				

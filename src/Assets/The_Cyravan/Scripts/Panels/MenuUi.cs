@@ -113,6 +113,7 @@ public class MenuUi : UiView, IAdCloseHandler, IAdRewardHandler, IGameDidEndHand
 
 		bool hasBought = StoreManager.HasBought("com.thecyravan.boowee.removead");
 		SchemeManager.Execute(totalPlayed, elapsedTime, currentScore, bestScore, StoreManager.GetBalance(), hasBought, AdManager.IsAvailableRewardVideo(), AdManager.IsAvailableInterstitial());
+		MelvoVel.HouseAd.FeaturedAdUi.Show(totalPlayed);
 	}
 
 	public override void OnBackButtonPressed ()
