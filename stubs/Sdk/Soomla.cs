@@ -1,7 +1,9 @@
 // Stand-in for the Soomla store SDK (billing and inventory), not rebuilt: the types SoomlaAssets uses
 // and the calls StoreManager makes. Balances are kept in PlayerPrefs. A good priced in a virtual
-// item is bought by taking that price from its balance, refused when too few. A market (real money)
-// purchase answers unpaid; only a test's own call (UnityHost.Billing) may make one paid.
+// item is bought by taking that price from its balance, refused when too few; a lifetime good that is
+// owned is not bought again. A market (real money) purchase answers unpaid; only a test's own call
+// (UnityHost.Billing) may make one paid. The store's events come on the next frame, as the native
+// store's messages do.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -151,7 +153,7 @@ namespace Soomla.Store
             PlayerPrefs.SetInt(BALANCE_KEY + itemId, balance);
             VirtualItem item;
             if (SoomlaStore.items.TryGetValue(itemId, out item) && item is VirtualCurrency currency)
-                StoreEvents.OnCurrencyBalanceChanged(currency, balance, added);
+                Engine.Later(() => StoreEvents.OnCurrencyBalanceChanged(currency, balance, added));
         }
 
         public static void GiveItem(string itemId, int amount)
@@ -171,12 +173,13 @@ namespace Soomla.Store
         public static void BuyItem(string itemId)
         {
             PurchasableVirtualItem item = (PurchasableVirtualItem)SoomlaStore.items[itemId];
+            if (item is LifetimeVG && GetItemBalance(itemId) > 0) return;
             if (item.PurchaseType is PurchaseWithVirtualItem price)
             {
                 if (GetItemBalance(price.TargetItemId) < price.Amount) throw new InsufficientFundsException(price.TargetItemId);
                 TakeItem(price.TargetItemId, price.Amount);
                 GiveItem(itemId, 1);
-                StoreEvents.OnItemPurchased(item, "");
+                Engine.Later(() => StoreEvents.OnItemPurchased(item, ""));
                 return;
             }
             string product = ((PurchaseWithMarket)item.PurchaseType).ProductId;

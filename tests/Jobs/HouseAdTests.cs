@@ -8,15 +8,6 @@ using Xunit;
 
 public class HouseAdTests
 {
-    static readonly DirectoryInfo bin = new DirectoryInfo(AppContext.BaseDirectory);
-
-    static string Root(string path)
-    {
-        DirectoryInfo root = bin;
-        while (!File.Exists(Path.Combine(root.FullName, "Program.sln"))) root = root.Parent;
-        return Path.Combine(root.FullName, path);
-    }
-
     // The house-ad server's built dll in a child process, answering from its own folder.
     sealed class Server : IDisposable
     {
@@ -27,7 +18,7 @@ public class HouseAdTests
         public Server()
         {
             ProcessStartInfo start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
-            start.ArgumentList.Add(Root(Path.Combine("stubs", "HouseAdServer", "bin", bin.Parent.Name, "net10.0", "HouseAdServer.dll")));
+            start.ArgumentList.Add(Game.Root("stubs/HouseAdServer/bin/{config}/net10.0/HouseAdServer.dll"));
             start.ArgumentList.Add("--folder");
             start.ArgumentList.Add(Folder);
             process = Process.Start(start);
@@ -95,10 +86,7 @@ public class HouseAdTests
 
         // Next launch, over settings sorting DESC: a.one's epoch held (its image from disk), b.two's changed.
         server.Games(50, ("a.one", 1, 2, 0, 40), ("b.two", 2, 1, 0, 40));
-        string assets = Game.NewFolder(), settings = Path.Combine(assets, "0", "Resources");
-        Directory.CreateDirectory(settings);
-        File.WriteAllText(Path.Combine(settings, "HouseAd.asset"), File.ReadAllText(Root("src/Assets/Pelravel/HouseAd/Resources/HouseAd.asset")).Replace("\"moreGameSortOrder\": 0", "\"moreGameSortOrder\": 1"));
-        Directory.CreateSymbolicLink(Path.Combine(assets, "Pelravel"), Root("src/Assets/Pelravel"));
+        string assets = Game.Assets("HouseAd.asset", text => text.Replace("\"moreGameSortOrder\": 0", "\"moreGameSortOrder\": 1"));
         using (Game game = new Game(env: new Dictionary<string, string>(server.Proxy) { ["UNITY_DATA_PATH"] = assets }, data: data))
         {
             string screen = MoreGames(game);

@@ -29,11 +29,14 @@ public class StoreManagerTests
     {
         Listener listener = Listen();
         StoreManager.DeductBalance(StoreManager.GetBalance());
+        Engine.Step();
         listener.events.Clear();
         List<bool> answers = new List<bool>();
         StoreManager.BuyItem("char7", answers.Add);
         StoreManager.AddBalance(30);
+        Engine.Step();
         StoreManager.BuyItem("char7", answers.Add);
+        Engine.Step();
         Assert.Equal(new[] { false, true }, answers);
         Assert.Equal(new[] { "insufficient 0", "balance 30 30", "balance 5 -25" }, listener.events);
         Assert.True(StoreManager.HasBought("char7"));

@@ -41,13 +41,30 @@ public sealed class Game : IDisposable
         return folder;
     }
 
+    // A path in this checkout; `{config}` is the build configuration the tests run in.
+    public static string Root(string path)
+    {
+        DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
+        string config = root.Parent.Name;
+        while (!File.Exists(Path.Combine(root.FullName, "Program.sln"))) root = root.Parent;
+        return Path.Combine(root.FullName, path.Replace("{config}", config));
+    }
+
     static string ExamplePath()
     {
-        string baseDir = AppContext.BaseDirectory;
-        string config = new DirectoryInfo(baseDir).Parent.Name;
-        DirectoryInfo root = new DirectoryInfo(baseDir);
-        while (!File.Exists(Path.Combine(root.FullName, "Program.sln"))) root = root.Parent;
-        return Path.Combine(root.FullName, "example", "bin", config, "net10.0", "Example.dll");
+        return Root("example/bin/{config}/net10.0/Example.dll");
+    }
+
+    // The game's Assets (for UNITY_DATA_PATH) with one Resources file read otherwise: test data.
+    public static string Assets(string resource, Func<string, string> edit)
+    {
+        string assets = NewFolder(), folder = Path.Combine(assets, "0", "Resources"), source = Root("src/Assets");
+        Directory.CreateDirectory(folder);
+        string file = Directory.GetFiles(source, resource, SearchOption.AllDirectories).First(f => f.Contains("Resources"));
+        File.WriteAllText(Path.Combine(folder, resource), edit(File.ReadAllText(file)));
+        foreach (string dir in Directory.GetDirectories(source))
+            Directory.CreateSymbolicLink(Path.Combine(assets, Path.GetFileName(dir)), dir);
+        return assets;
     }
 
     // PlayerPrefs as the game keeps them: ints and strings.
