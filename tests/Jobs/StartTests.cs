@@ -14,6 +14,8 @@ public class StartTests
         Assert.Contains("playing: background_music", screen);
         Assert.True(game.Visible("play"));
         Assert.Contains("no active element: nothing", game.Do("click nothing"));
+        game.Do("wait 1");
+        Assert.Contains("ad: AdMob banner", game.Output);
     }
 
     [Fact]
