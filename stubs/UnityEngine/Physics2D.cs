@@ -9,8 +9,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger = true;
-
         public Rigidbody2D attachedRigidbody
         {
             get
