@@ -92,7 +92,7 @@ public static class Program
             if (raw != null && raw.texture != null) Console.WriteLine("image " + go.name + ": " + raw.texture.width + "x" + raw.texture.height);
         }
         foreach (ScrollRect scroll in active.Select(o => o.GetComponent<ScrollRect>()).Where(x => x != null)) Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "list {0} at {1:0.00}", scroll.content.name, scroll.content.anchoredPosition.x));
-        string playing = string.Join(", ", Engine.Objects.SelectMany(o => o.GetComponentsInChildren<AudioSource>(true)).Distinct().Where(a => a.isPlaying).Select(a => a.clip.name));
+        string playing = string.Join(", ", Engine.Objects.Where(o => o.transform.parent == null).SelectMany(o => o.GetComponentsInChildren<AudioSource>(true)).Where(a => a.isPlaying).Select(a => a.clip.name));
         if (playing.Length > 0) Console.WriteLine("playing: " + playing);
         if (ModalManager.isOpenModal) Console.WriteLine("modal: " + GameObject.Find("modal_title")?.GetComponent<Text>().text);
         if (ModalManager.isOpenLoader) Console.WriteLine("loader");

@@ -16,6 +16,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static JsonObject prefs;
+        static readonly System.Text.Json.JsonSerializerOptions indented = new System.Text.Json.JsonSerializerOptions { WriteIndented = true };
 
         static string FilePath
         {
@@ -35,7 +36,7 @@ namespace UnityEngine
         static void Set(string key, JsonNode value)
         {
             Prefs[key] = value;
-            File.WriteAllText(FilePath, Prefs.ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = true }));
+            File.WriteAllText(FilePath, Prefs.ToJsonString(indented));
         }
 
         static JsonValue Get(string key, string kind)

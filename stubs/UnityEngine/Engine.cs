@@ -58,7 +58,12 @@ namespace UnityHost
 
         public static int Frame { get; private set; }
         public static bool HasQuit { get; private set; }
-        internal static float RealTime { get; private set; }
+
+        // Unscaled seconds since the start.
+        internal static float RealTime
+        {
+            get { return Frame * Time.FrameTime; }
+        }
 
         // Where what the device shows outside the game (and Debug.Log) is written.
         public static Action<string> Output = Console.WriteLine;
@@ -101,7 +106,6 @@ namespace UnityHost
             contacts.Clear();
             states.Clear();
             Frame = 0;
-            RealTime = 0f;
             Time.time = 0f;
             Time.timeScale = 1f;
             quitRequested = quitSent = HasQuit = false;
@@ -111,13 +115,10 @@ namespace UnityHost
 
         public static void Tap()
         {
-            Input.mouseDown = true;
-            Step();
-            Input.mouseUp = true;
-            Step();
+            Click(null);
         }
 
-        // A touch on the element and its click, delivered when the touch ends.
+        // A touch on the element (or just the screen) and its click, delivered when the touch ends.
         public static void Click(GameObject target)
         {
             Input.mouseDown = true;
@@ -157,7 +158,6 @@ namespace UnityHost
         public static void Step()
         {
             Frame++;
-            RealTime += Time.FrameTime;
             Time.time += Time.deltaTime;
 
             foreach (MonoBehaviour mb in Live())
@@ -276,7 +276,7 @@ namespace UnityHost
             }
         }
 
-        internal static void SendMessage(GameObject go, string method, object[] args, bool any)
+        internal static void SendMessage(GameObject go, string method, object[] args)
         {
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour) Call(c, method, args);
@@ -285,7 +285,7 @@ namespace UnityHost
         internal static void Broadcast(string method, params object[] args)
         {
             foreach (GameObject go in objects.ToArray())
-                if (!go.destroyed && go.activeInHierarchy) SendMessage(go, method, args, false);
+                if (!go.destroyed && go.activeInHierarchy) SendMessage(go, method, args);
         }
 
         #endregion
@@ -385,24 +385,24 @@ namespace UnityHost
             if (o.destroyed) return;
             if (o is Component c)
             {
-                Sleep(c, true);
-                if (StateOf(c).awoken) Call(c, "OnDestroy");
-                c.destroyed = true;
+                Retire(c);
                 c.gameObject.components.Remove(c);
                 return;
             }
             GameObject go = (GameObject)o;
             foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-            foreach (Component comp in go.components.ToArray())
-            {
-                Sleep(comp, true);
-                if (comp is MonoBehaviour && StateOf(comp).awoken) Call(comp, "OnDestroy");
-                comp.destroyed = true;
-            }
+            foreach (Component comp in go.components.ToArray()) Retire(comp);
             go.destroyed = true;
             Transform t = go.transform;
             if (t.parentTransform != null) t.parentTransform.children.Remove(t);
             objects.Remove(go);
+        }
+
+        static void Retire(Component c)
+        {
+            Sleep(c, true);
+            if (c is MonoBehaviour && StateOf(c).awoken) Call(c, "OnDestroy");
+            c.destroyed = true;
         }
 
         // A copy of the object's hierarchy; references into the original point at the copy.
@@ -474,7 +474,7 @@ namespace UnityHost
 
         static object Copy(object value, Dictionary<UnityEngine.Object, UnityEngine.Object> map)
         {
-            if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum || value.GetType().IsValueType) return value;
+            if (value == null || value is string || value.GetType().IsValueType) return value;
             UnityEngine.Object mapped;
             if (value is UnityEngine.Object o) return map.TryGetValue(o, out mapped) ? mapped : o;
             if (value is Array array)
@@ -501,9 +501,9 @@ namespace UnityHost
         #region coroutines and Invoke
 
         // What the device answers later (an SDK's callbacks): at the start of a coming frame.
-        internal static void Later(Action action, int frames = 1)
+        internal static void Later(Action action)
         {
-            later.Add((Frame + frames, action));
+            later.Add((Frame + 1, action));
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -635,9 +635,9 @@ namespace UnityHost
         static void Deliver(string message, Collider2D to, Collider2D other)
         {
             if (to.destroyed) return;
-            SendMessage(to.gameObject, message, new object[] { other }, false);
+            SendMessage(to.gameObject, message, new object[] { other });
             Rigidbody2D rb = to.attachedRigidbody;
-            if (rb != null && rb.gameObject != to.gameObject) SendMessage(rb.gameObject, message, new object[] { other }, false);
+            if (rb != null && rb.gameObject != to.gameObject) SendMessage(rb.gameObject, message, new object[] { other });
         }
 
         #endregion

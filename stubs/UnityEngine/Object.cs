@@ -164,7 +164,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null)
         {
-            Engine.SendMessage(this, methodName, value == null ? new object[0] : new[] { value }, true);
+            Engine.SendMessage(this, methodName, value == null ? new object[0] : new[] { value });
         }
 
         public static GameObject Find(string name)

@@ -1,14 +1,12 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using Xunit;
 
 public class ServicesTests
 {
     static int Pref(Game game, string key)
     {
-        return (int)JsonNode.Parse(File.ReadAllText(Path.Combine(game.Data, "PlayerPrefs.json")))[key]["int"];
+        return (int)game.SavedPrefs()[key]["int"];
     }
 
     [Fact]

@@ -107,11 +107,16 @@ public sealed class Game : IDisposable
         return process.WaitForExit(10000);
     }
 
-    // The saved stats of the game's level, as PlayerPrefs hold them.
+    // PlayerPrefs as the game saved them.
+    public JsonNode SavedPrefs()
+    {
+        return JsonNode.Parse(File.ReadAllText(Path.Combine(Data, "PlayerPrefs.json")));
+    }
+
+    // The saved stats of the game's level.
     public JsonNode Stats()
     {
-        JsonNode prefs = JsonNode.Parse(File.ReadAllText(Path.Combine(Data, "PlayerPrefs.json")));
-        return JsonNode.Parse(prefs["level1_stat_data"]["string"].GetValue<string>());
+        return JsonNode.Parse(SavedPrefs()["level1_stat_data"]["string"].GetValue<string>());
     }
 
     public List<string> Run(params string[] commands)
