@@ -96,6 +96,7 @@ public static class Program
         if (playing.Length > 0) Console.WriteLine("playing: " + playing);
         if (ModalManager.isOpenModal) Console.WriteLine("modal: " + GameObject.Find("modal_title")?.GetComponent<Text>().text);
         if (ModalManager.isOpenLoader) Console.WriteLine("loader");
+        if (Scene.wheel.gameObject.activeInHierarchy) Console.WriteLine("wheel: " + Scene.wheel.wheel.transform.eulerAngles.z.ToString("0.0", CultureInfo.InvariantCulture));
 
         Console.WriteLine("backgrounds: " + string.Join(", ", Scene.backgrounds.backgrounds.Where(b => b.gameObject.activeSelf).Select(b => b.transform.position.y.ToString("0.00", CultureInfo.InvariantCulture))));
         foreach (Background b in Scene.backgrounds.backgrounds)

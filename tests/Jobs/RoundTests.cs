@@ -156,7 +156,9 @@ public class RoundTests
     {
         using Game game = new Game(1, Game.Saved());
         game.Run("back", "wait 0.3");
-        Assert.Contains("modal: Exit", game.Show());
+        List<string> screen = game.Show();
+        Assert.Contains("modal: Exit", screen);
+        Assert.DoesNotContain(screen, l => l.Contains("revive_icon"));
         game.Run("click negative", "wait 0.3", "back", "wait 0.3");
         Assert.Equal("Do you want to quit the game?", game.Text("modal_body"));
         game.Do("click positive");
@@ -197,4 +199,25 @@ public class RoundTests
         Assert.Equal("backgrounds: 0.00, 12.00, 24.00", Line(before, "backgrounds:"));
         Assert.Equal("backgrounds: 12.00, 24.00, 36.00", Line(after, "backgrounds:"));
     }
+
+    // Seed 8 climbs far enough for the airplane to end a crossing at the screen's edge.
+    [Fact]
+    public void TheAirplaneCrossesAgainInTheNextRound()
+    {
+        using Game game = Round(8);
+        for (int jump = 0; jump < 12 && System.Math.Abs(Game.Numbers(Line(game.Show(), "airplane:"))[0]) < 7f; jump++)
+        {
+            game.WaitFor("player:", "on platform");
+            game.JumpToNext();
+            game.Do("wait 0.5");
+        }
+        Assert.True(System.Math.Abs(Game.Numbers(Line(game.Show(), "airplane:"))[0]) >= 7f);
+        game.Do("wait 6");
+        game.StartRound();
+        game.JumpToNext();
+        string before = Line(game.Show(), "airplane:");
+        game.Do("wait 1");
+        Assert.NotEqual(before, Line(game.Show(), "airplane:"));
+    }
 }
+

@@ -31,6 +31,8 @@ public class Airplane : MonoBehaviour
 		public void ResetPosition ()
 		{
 				ChangeDirectrion (variation);
+				t.localPosition = tempPos;
+				enabled = true;
 				gameObject.SetActive (true);
 		}
 

@@ -4,7 +4,7 @@ namespace MelvoVel.Foundation
   {
     Sound,
     Mute,
-    SoundAndMusic
+    SoundAndMusic = Sound
   }
 
   // Indexes SoundConfig.clips.
