@@ -205,13 +205,14 @@ public class RoundTests
     public void TheAirplaneCrossesAgainInTheNextRound()
     {
         using Game game = Round(8);
-        for (int jump = 0; jump < 12 && System.Math.Abs(Game.Numbers(Line(game.Show(), "airplane:"))[0]) < 7f; jump++)
+        float Across() => System.Math.Abs(Game.Numbers(Line(game.Show(), "airplane:"))[0]);
+        for (int jump = 0; jump < 12 && Across() < 7f; jump++)
         {
             game.WaitFor("player:", "on platform");
             game.JumpToNext();
             game.Do("wait 0.5");
         }
-        Assert.True(System.Math.Abs(Game.Numbers(Line(game.Show(), "airplane:"))[0]) >= 7f);
+        Assert.True(Across() >= 7f);
         game.Do("wait 6");
         game.StartRound();
         game.JumpToNext();
@@ -220,4 +221,3 @@ public class RoundTests
         Assert.NotEqual(before, Line(game.Show(), "airplane:"));
     }
 }
-

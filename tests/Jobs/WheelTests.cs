@@ -5,6 +5,12 @@ using Xunit;
 
 public class WheelTests
 {
+    // The amount the "you won" panel shows.
+    static int Won(List<string> screen)
+    {
+        return int.Parse(screen.Select(l => Regex.Match(l, @"^text (\d+): \+\1$")).Single(m => m.Success).Groups[1].Value);
+    }
+
     [Fact]
     public void TooFewRubiesShowsTheMessageThenAVideoAndASpinPayTheWonSlice()
     {
@@ -29,7 +35,7 @@ public class WheelTests
         game.Do("wait 10");
         List<string> screen = game.Show();
         Assert.Contains("text you_won: You Won", screen);
-        int won = int.Parse(screen.Select(l => Regex.Match(l, @"^text (\d+): \+\1$")).Single(m => m.Success).Groups[1].Value);
+        int won = Won(screen);
         Assert.Equal((5 + won).ToString(), game.Text("wheel_rubies"));
         game.Run("click close_wheel", "wait 1");
         Assert.Equal((5 + won).ToString(), game.Text("rubies"));
@@ -56,7 +62,7 @@ public class WheelTests
                 sounds.UnionWith(screen.Where(l => l.StartsWith("playing: ")).SelectMany(l => l.Substring(9).Split(", ")));
             }
             float angle = float.Parse(screen.Single(l => l.StartsWith("wheel: ")).Substring(7), System.Globalization.CultureInfo.InvariantCulture);
-            int won = int.Parse(screen.Select(l => Regex.Match(l, @"^text (\d+): \+\1$")).Single(m => m.Success).Groups[1].Value);
+            int won = Won(screen);
             Assert.Equal(slices[(int)System.Math.Round(angle / 45f) % 8], won);
             string[] wheel = { "spin_running", "spin_tick", "spin_stop", "you_win" };
             if (muted) Assert.Empty(sounds.Intersect(wheel));
