@@ -95,6 +95,11 @@ namespace GoogleMobileAds.Api
             OnAdOpening(this, EventArgs.Empty);
             Engine.Later(() => OnAdClosed(this, EventArgs.Empty));
         }
+
+        public void Destroy()
+        {
+            loaded = false;
+        }
     }
 
     public class RewardBasedVideoAd

@@ -234,5 +234,9 @@ namespace UnityEngine
                 return t;
             }
         }
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -51,7 +51,7 @@ public class ServicesTests
     {
         using Game game = new Game(prefs: Game.Saved(rubies: 100));
         List<string> lines = game.Run("click wheel", "wait 1", "click spin", "click spin", "wait 10");
-        Assert.Equal(new[] { "analytics: Fortune_Wheel_Played", "analytics: Fortune_Wheel_Won 150" }, lines.Where(l => l.StartsWith("analytics:")));
+        Assert.Equal(new[] { "analytics: Fortune_Wheel_Played", "analytics: Fortune_Wheel_Won 80" }, lines.Where(l => l.StartsWith("analytics:")));
     }
 
     [Fact]

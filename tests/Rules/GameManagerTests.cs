@@ -85,6 +85,6 @@ public class GameManagerTests
         Assert.Equal(new[] { "play OnPlayRevive", "end OnEndRevive", "play OnPlayTutorial", "end OnEndTutorial" }, listener.events);
         Listener late = new GameObject("late").AddComponent<Listener>();
         GameManager.SetEventListener(late);
-        Assert.Equal(new[] { "did DidPlayRevive", "did DidEndRevive" }, late.events);
+        Assert.Equal(new[] { "did DidPlayTutorial", "did DidPlayRevive", "did DidEndTutorial", "did DidEndRevive" }, late.events);
     }
 }

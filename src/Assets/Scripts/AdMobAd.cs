@@ -68,6 +68,7 @@ namespace MelvoVel.Ads
 		bool isRewarded;
 
 		bool isRegisteredEvents;
+		bool isInterstitialRequested;
 
 		public AdNetworks.Name GetName()
 		{
@@ -117,7 +118,8 @@ namespace MelvoVel.Ads
 
 			if (!interstitial.IsLoaded ()) {
 				AdManager.Debug ("AdMob Interstital Not Available");
-				FetchInterstitial ();
+				if (!isInterstitialRequested)
+					FetchInterstitial ();
 				return false;
 			} else {
 				AdManager.Debug ("AdMob Interstital Available");
@@ -144,7 +146,17 @@ namespace MelvoVel.Ads
 
 		public void FetchInterstitial()
 		{
+			bool registeredEvents = isRegisteredEvents;
+			DeregisterEvents ();
+
+			if (interstitial != null)
+				interstitial.Destroy ();
+
 			interstitial = new InterstitialAd(interstitialAdId.GetPlatformBasedId());
+			isInterstitialRequested = true;
+
+			if (registeredEvents)
+				RegisterEvents ();
 
 			AdRequest request = new AdRequest.Builder().Build();
 
@@ -263,7 +275,7 @@ namespace MelvoVel.Ads
 		void OnAdRewarded(object sender, Reward e)
 		{
 			isRewarded = true;
-			AdManager.OnRewarded (true);
+			OnUserWatchedEntireVideoInternal (true);
 		}
 
 		void OnUserWatchedEntireVideoInternal(bool value)
@@ -291,6 +303,7 @@ namespace MelvoVel.Ads
 
 		private void OnInterstitialAdFailedToLoad(object sender, AdFailedToLoadEventArgs e)
 		{
+			isInterstitialRequested = false;
 			AdManager.OnAdFailedToLoad (this, AdType.Interstitial);
 		}
 
@@ -305,6 +318,7 @@ namespace MelvoVel.Ads
 				interstitial.OnAdClosed -= OnInterstitialAdClosed;
 				interstitial.OnAdFailedToLoad -= OnInterstitialAdFailedToLoad;
 				interstitial.OnAdOpening -= OnInterstitialAdOpening;
+				interstitial.OnAdLeavingApplication -= OnInterstitialAdLeavingApplication;
 			}
 			if (rewardBasedVideo != null)
 			{
@@ -313,7 +327,10 @@ namespace MelvoVel.Ads
 				rewardBasedVideo.OnAdFailedToLoad -= OnRewardAdFailedToLoad;
 				rewardBasedVideo.OnAdRewarded -= OnAdRewarded;
 				rewardBasedVideo.OnAdLoaded -= OnAdLoaded;
+				rewardBasedVideo.OnAdLeavingApplication -= OnRewardAdLeavingApplication;
 			}
+
+			isRegisteredEvents = false;
 		}
 	}
 }

@@ -169,7 +169,7 @@ namespace MelvoVel.Ads
 
 			for (int i = 0; i < length; i++) {
 				IBannerAd banner = GetAdNetworkByName <IBannerAd> (bannerPriority [i]);
-				if (banner != null) {
+				if (banner != null && GetAdNetworkByName (bannerPriority [i]).IsEnable ()) {
 					banner.ShowBanner ();
 					break;
 				}
@@ -184,7 +184,6 @@ namespace MelvoVel.Ads
 				if (banner != null)
 				{
 					banner.HideBanner ();
-					break;
 				}
 			}
 		}

@@ -136,7 +136,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public void PlayJumpAnim()
     {
-        Invoke("SetTrigger", Random.Range(2, 3));
+        Invoke("SetTrigger", Random.Range(2f, 3f));
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ public class Player : MonoBehaviour
     {
         animator.SetTrigger(jumpAnimTriggerHash);
 
-        Invoke("SetTrigger", Random.Range(4, 5));
+        Invoke("SetTrigger", Random.Range(4f, 5f));
     }
 
     /// <summary>
@@ -193,6 +193,7 @@ public class Player : MonoBehaviour
         isPlayerOnPlatform = true;
         sprite.enabled = true;
         currentPlayer = this;
+        CancelInvoke("DeactivateShield");
         DeactivateShield();
         wing.SetActive(false);
         isDying = false;

@@ -90,7 +90,7 @@ public class RendererObject : MonoBehaviour
     {
         Vector3 position = new Vector3(
             relative.transform.position.x + relative.bounds.extents.x + xOffset + bounds.extents.x,
-            relative.transform.position.y + Mathf.Abs(relative.bounds.extents.y - bounds.extents.y) + yOffset,
+            relative.transform.position.y + (relative.bounds.extents.y - bounds.extents.y) + yOffset,
             0);
 
         transform.position = position;
@@ -108,7 +108,7 @@ public class RendererObject : MonoBehaviour
     {
         Vector3 position = new Vector3(
          relative.transform.position.x + relative.bounds.extents.x + xOffset + bounds.extents.x,
-         @base.transform.position.y - Mathf.Abs(@base.bounds.extents.y - bounds.extents.y) + yOffset,
+         @base.transform.position.y - (@base.bounds.extents.y - bounds.extents.y) + yOffset,
          0);
 
         transform.position = position;

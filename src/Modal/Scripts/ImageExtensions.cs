@@ -10,6 +10,7 @@ public static class ImageExtensions
         float alphaValue = 0;
 
         if (value <= 0) alphaValue = 0;
+        else if (value < 1) alphaValue = value;
         else if (value > 1 && value <= 255) alphaValue = value / 255;
         else if (value > 255 || value == 1) alphaValue = 1;
 
@@ -18,7 +19,7 @@ public static class ImageExtensions
 
     public static IEnumerator FillAmount(this Image image, Color start, Color end, int percent, float fillTime, Action callback = null)
     {
-        float fillAmount = (percent > 0 && percent <= 100 ? (1f / percent) * percent : 0);
+        float fillAmount = (percent > 0 && percent <= 100 ? percent / 100f : 0);
 
         for (float i = 0; i < 1f; i += (Time.deltaTime / fillTime))
         {

@@ -171,6 +171,10 @@ public class ModalBox : MonoBehaviour
             Sprite regularSprite = null;
             Sprite timerSprite = null;
 
+            regularIcon.transform.parent.gameObject.SetActive(true);
+            coinReviveIcon.SetActive(false);
+            videoReviveIcon.SetActive(false);
+
             switch (options.icon)
             {
                 case ModalManager.Icon.Success:

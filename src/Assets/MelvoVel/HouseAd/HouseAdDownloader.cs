@@ -185,9 +185,12 @@ namespace MelvoVel.HouseAd
 			}
 			else
 			{
-				Save(savePath, www.texture);
-				callback(www.texture);
+				Texture2D texture = www.texture;
+				Save(savePath, texture);
+				callback(texture);
 			}
+
+			www.Dispose();
 		}
 
 		private static Texture2D LoadTextureFromDisc(string path)

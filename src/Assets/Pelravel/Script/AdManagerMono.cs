@@ -32,7 +32,7 @@ namespace MelvoVel.Ads
 			else if (events.Contains ("REWARDREJECTED")){
 				AdManager.OnRewarded (false);
 			}
-			else if (events.Contains ("USERCLOSEDEARLY ")) {
+			else if (events.Contains ("USERCLOSEDEARLY")) {
 				AdManager.OnRewarded (false);
 			}
 			else if (events.Contains ("REWARDAPPROVEDINFO")) {

@@ -17,23 +17,27 @@ namespace MelvoVel.Ads
 
 		public AdNetworks.Name[] GetNetworkNamesByAdType(AdType type)
 		{
-			return android.GetNetworksByAdType (type);
+			return GetAdPriority ().GetNetworksByAdType (type);
 		}
 
 		public void GetNetworkNames(out AdNetworks.Name[] banner, out AdNetworks.Name[] interstital, out AdNetworks.Name[] rewardVideo)
 		{
-			AdPriority p = android;
+			AdPriority p = GetAdPriority ();
 			p.GetNetworks (out banner, out interstital, out rewardVideo);
 		}
 
 		public AdPriority GetAdPriority()
 		{
+			#if UNITY_IPHONE
+			return ios;
+			#else
 			return android;
+			#endif
 		}
 
 		public List<AdNetworks.Name> GetAllAdNetworkNames()
 		{
-			return android.GetAllNetworks ();
+			return GetAdPriority ().GetAllNetworks ();
 		}
 
 		public bool IsNetworkNameAvailable(AdNetworks.Name adNetworkName)

@@ -159,7 +159,7 @@ namespace MelvoVel.Ads
 
                     bool interruption = Interruption(currentGameplayElapsed);
 
-                    if ((isWowScheme && isRateScheme) || isWowScheme)
+                    if (((isWowScheme && isRateScheme) || isWowScheme) && (isAdRevomed || !interruption))
                     {
                         SetWowScheme();
 

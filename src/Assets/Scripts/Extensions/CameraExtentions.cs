@@ -24,12 +24,12 @@ public static class CameraExtentions
 
 	public static float TopEdge(this Camera camera)
 	{
-		return topEdge ?? camera.orthographicSize;
+		return topEdge ?? camera.transform.position.y + camera.orthographicSize;
 	}
 
 	public static float BottomEdge(this Camera camera)
 	{
-		return bottomEdge ?? camera.orthographicSize * -1;
+		return bottomEdge ?? camera.transform.position.y - camera.orthographicSize;
 	}
 
 

@@ -39,6 +39,8 @@ namespace MelvoVel.HouseAd
                 {
                     if (externalStorageWritePermission)
                         mono.HouseAdInitInvoke(InternalInitialize, settings.loadDelay);
+                    else
+                        initCalled = false;
                 }
                 else
                 {
@@ -68,17 +70,17 @@ namespace MelvoVel.HouseAd
             List<HouseAdData> moreGamesAdList = GetMoreGamesAd();
             int prefabItemListSize = items.Count;
             int houseAdDataListSize = moreGamesAdList.Count;
-            int size = prefabItemListSize > houseAdDataListSize ? prefabItemListSize : houseAdDataListSize;
+            int size = houseAdDataListSize;
             for (int i = 0; i < size; i++)
             {
                 MoreGameUiItem instance = null;
-                if(prefabItemListSize < i)
+                if(i < prefabItemListSize)
                 {
                     instance = items[i];
                 }
                 else
                 {
-                    instance = GameObject.Instantiate<MoreGameUiItem>(items[i]);
+                    instance = GameObject.Instantiate<MoreGameUiItem>(items[0]);
                     instance.transform.SetParent(holder);
                     instance.transform.localScale = Vector3.one;
                 }
@@ -206,7 +208,8 @@ namespace MelvoVel.HouseAd
         static void LoadPreloadedAd()
         {
             string json = HouseAdJson.FetchPreloadJson();
-            allPreloadedGamesAdList = HouseAdJson.Parse(json, out featuredAdfrequency);
+            int preloadedFeaturedAdFrequency;
+            allPreloadedGamesAdList = HouseAdJson.Parse(json, out preloadedFeaturedAdFrequency);
             HouseAdDownloader.LoadPreloadedAd(allPreloadedGamesAdList, preloadedMoreGamesAdList, preloadFeaturedAdList);
 
 

@@ -23,7 +23,11 @@ public class HouseAdData
 
     public string GetPlatformBasedUrl()
     {
+        #if UNITY_IPHONE
+        return iOSUrl;
+        #else
         return androidUrl;
+        #endif
     }
 
     public bool isUpdated()

@@ -14,7 +14,7 @@ public class Shield : MonoBehaviour
     /// <returns>probability control</returns>
     public static bool IsAvailable(int probability)
     {
-        if (UnityEngine.Random.Range(0, 100) <= probability)
+        if (UnityEngine.Random.Range(0, 100) < probability)
         {
             return true;
         }

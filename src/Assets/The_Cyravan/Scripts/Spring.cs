@@ -22,6 +22,6 @@ public class Spring : MonoBehaviour
 
 	public static bool IsAvailable(int probability)
 	{
-		return Random.Range (0, 100) <= probability ? true : false;
+		return Random.Range (0, 100) < probability ? true : false;
 	}
 }

@@ -213,7 +213,8 @@ public class GiftOffer : MonoBehaviour
 				
 				MelvoVel.Ads.AdManager.ShowRewardVideo(delegate(bool rewarded)
 				{
-					StoreManager.AddBalance(config.videoGiftAmount);
+					if (rewarded)
+						StoreManager.AddBalance(config.videoGiftAmount);
 					this.videoGiftButton.gameObject.SetActive(true);
 					this.videoGiftButton.sprite = videoGiftCoinSprite;
 					this.freeGiftParticle.gameObject.SetActive(true);

@@ -403,8 +403,15 @@ public class PurchasePanel : Panel, IStoreBalanceChangeHandler, IStoreBalanceIns
 
 			MelvoVel.Ads.AdManager.ShowRewardVideo(delegate (bool rewarded)
 			{
-				buyUiItem = lastClickedUiItem;
-				StoreManager.AddBalance(25);
+				if (rewarded)
+				{
+					buyUiItem = lastClickedUiItem;
+					StoreManager.AddBalance(25);
+				}
+				else
+				{
+					UiManager.eligibleForClick = true;
+				}
 			});
 		}
 	}

@@ -101,6 +101,10 @@ namespace MelvoVel.Foundation
           AppController.WaitAction(callback, clipLength + 0.1f);
         }
       }
+      else
+      {
+        if (callback != null) callback();
+      }
     }
 
     public static void Play(AudioClip audioClip, Action callback = null)

@@ -47,6 +47,9 @@ namespace MelvoVel.Foundation
 
     public static void SetKey(string key, bool loadStatData = true)
     {
+      if (key != selectedKey)
+        statDataWasLoaded = false;
+
       selectedKey = key;
 
       if (loadStatData)
@@ -96,7 +99,7 @@ namespace MelvoVel.Foundation
 
     public static StatData LoadStatData(string key)
     {
-      string fileNameByKey = GetKeyWithPostfix(GetKey());
+      string fileNameByKey = GetKeyWithPostfix(key);
       if (PlayerPrefs.HasKey(fileNameByKey))
       {
         return JsonUtility.FromJson<StatData>(PlayerPrefs.GetString(fileNameByKey));
@@ -125,7 +128,7 @@ namespace MelvoVel.Foundation
 
     public static float GetBestScoreProgressPopupXPosition()
     {
-      float totalDistance = Mathf.Abs(bestScoreProgressPopupStartXPosition - bestScoreProgressPopupEndXPosition);
+      float totalDistance = bestScoreProgressPopupEndXPosition - bestScoreProgressPopupStartXPosition;
       float distancePerPercent = totalDistance / 100;
 
       return bestScoreProgressPopupStartXPosition + (distancePerPercent * _bestScoreProgress);
@@ -164,6 +167,7 @@ namespace MelvoVel.Foundation
       currentScore += score;
 
       CalculateBestScore();
+      CalculateBestScoreProgress();
 
       _statData.totalScore += score;
 

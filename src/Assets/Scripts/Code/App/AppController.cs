@@ -17,7 +17,6 @@ public class AppController : MonoBehaviour {
 	public int targetFrameRate;
 	public UiView[] preloadedViews;
 
-	private static System.Action waitAction;
 	private static AppController self;
 	private bool init;
 
@@ -48,6 +47,10 @@ public class AppController : MonoBehaviour {
 	}
 
 	void Start() {
+		if(self != this) {
+			return;
+		}
+
 		InitializedApp();
 
 		UiConfig uiConfig = AppConfig.GetUiConfig();
@@ -144,13 +147,13 @@ public class AppController : MonoBehaviour {
 	}
 
 	public static void WaitAction(System.Action action, float delay) {
-		waitAction = action;
-		self.Invoke("_WaitAction", delay);
+		self.StartCoroutine(_WaitAction(action, delay));
 	}
 
-	void _WaitAction() {
-		if(waitAction != null) {
-			waitAction();
+	static System.Collections.IEnumerator _WaitAction(System.Action action, float delay) {
+		yield return new WaitForSeconds(delay);
+		if(action != null) {
+			action();
 		}
 	}
 

@@ -80,7 +80,7 @@ namespace MelvoVel.Foundation
 
         public static bool IsCurrentViewEquals(UiSceneName scene, UiViewName view)
         {
-            if(currentView.viewName.view == view)
+            if(currentView != null && currentView.viewName.view == view)
             {
                 if(currentView.viewName.scene == scene)
                 {
@@ -456,7 +456,7 @@ namespace MelvoVel.Foundation
                 onLevelWasLoadedEndAction();
             }
 
-            if (target != null)
+            if (target != null && onLevelWasLoadedRaiseEvent)
             {
                 target.OnUiViewOpenFinish();
             }

@@ -91,7 +91,8 @@ public class FortuneWheelPanel : Panel, MelvoVel.Ads.IAdCloseHandler, MelvoVel.S
             MelvoVel.Foundation.SoundManager.Play(SoundName.Button, delegate {
                 MelvoVel.Ads.AdManager.ShowRewardVideo(delegate(bool rewarded) {
                     MelvoVel.Foundation.UiManager.eligibleForClick = true;
-                    MelvoVel.Store.StoreManager.AddBalance(25);
+                    if (rewarded)
+                        MelvoVel.Store.StoreManager.AddBalance(25);
                     Invoke("CheckVideo", 0.5f);
                 });
             });

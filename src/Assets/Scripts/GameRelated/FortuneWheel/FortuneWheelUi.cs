@@ -44,6 +44,9 @@ public class FortuneWheelUi : UiView
         spinText.text = LocaleManager.Translate("spin");
         youWon.text = LocaleManager.Translate("you_won");
         noSufficientText.text = LocaleManager.Translate("no_sufficient_vc");
+        spinButtonRect.anchoredPosition = new Vector2(0f, 0f);
+        notSufficientRect.anchoredPosition = new Vector2(1200f, 0f);
+        isBusy = false;
         wheel.SetActive (true);
         youWinComponent.SetActive (false);
 		  balanceText.text = balance.ToString();
@@ -66,7 +69,8 @@ public class FortuneWheelUi : UiView
             MelvoVel.Foundation.SoundManager.Play(SoundName.Button, delegate {
                 MelvoVel.Ads.AdManager.ShowRewardVideo(delegate(bool rewarded) {
                     MelvoVel.Foundation.UiManager.eligibleForClick = true;
-                    MelvoVel.Store.StoreManager.AddBalance(25);
+                    if (rewarded)
+                        MelvoVel.Store.StoreManager.AddBalance(25);
                 });
             });
         }

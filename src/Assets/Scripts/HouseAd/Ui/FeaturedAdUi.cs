@@ -116,7 +116,7 @@ namespace MelvoVel.HouseAd
 
         public static void Show(int totalGameplayed = 0)
         {
-            if (self._isOpen && self.busy)
+            if (self._isOpen || self.busy)
             {
                 // Don't show ad
                 return;
@@ -185,6 +185,7 @@ namespace MelvoVel.HouseAd
 
             if (settings.featuredAdSettings.openTransition)
             {
+                busy = true;
                 StartCoroutine(
                     Animator(settings.featuredAdSettings.fadeSpeed,
                     delegate (float value)

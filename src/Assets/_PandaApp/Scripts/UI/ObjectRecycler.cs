@@ -59,7 +59,7 @@ public class ObjectRecycler <T> where T : MonoBehaviour
         List<T> l = new List<T>();
         for (int i = 0; i < objectList.Count; i++)
         {
-            if (objectList[i].gameObject.activeSelf)
+            if (objectList[i] != null && objectList[i].gameObject.activeSelf)
             {
                 l.Add(objectList[i]);
             }

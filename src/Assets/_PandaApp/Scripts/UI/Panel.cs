@@ -97,7 +97,7 @@ public class Panel : MonoBehaviour
     public virtual void OnCloseFinish()
     {
         UiManager.eligibleForClick = true;
-        gameObject.SetActive(false);
+        panel.SetActive(false);
 
         LoopObjects(objectsToHideOnCloseFinish, false);
         LoopObjects(objectsToShowOnCloseFinish, true);

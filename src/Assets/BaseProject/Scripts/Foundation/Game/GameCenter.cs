@@ -110,6 +110,15 @@ namespace MelvoVel.Foundation
 					OnCompleteAuth (success);
 				});
 			} 
+			else
+			{
+				if (callback != null) 
+				{
+					callback (true);
+				}
+
+				OnBusy (false);
+			}
 
 		}
 		/// <summary>
@@ -123,6 +132,10 @@ namespace MelvoVel.Foundation
 			{
 								PlayGamesPlatform.Instance.SignOut ();
                 OnBusy (false);
+			}
+			else
+			{
+				OnBusy (false);
 			}
 		}
 
@@ -138,6 +151,7 @@ namespace MelvoVel.Foundation
 				}
 
 				Social.ShowLeaderboardUI ();
+				OnBusy (false);
 			}
             else
 			{
@@ -170,6 +184,7 @@ namespace MelvoVel.Foundation
 				}
 
 				Social.ShowAchievementsUI ();
+				OnBusy (false);
 			}
             else
 			{

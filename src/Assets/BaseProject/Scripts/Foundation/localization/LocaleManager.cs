@@ -69,7 +69,7 @@ namespace MelvoVel.Foundation
 			if (textAsset)
 			{
 				words.Clear();
-				var data = textAsset.text.Split (new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+				var data = textAsset.text.Split (new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
 				for (int i = 0; i < data.Length; i++)
 				{
@@ -77,7 +77,7 @@ namespace MelvoVel.Foundation
 
 					if (split.Length == 2)
 					{
-						words.Add (split[0], split[1]);
+						words[split[0]] = split[1];
 					}
 				}
 

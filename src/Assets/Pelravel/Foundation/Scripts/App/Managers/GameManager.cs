@@ -166,6 +166,7 @@ namespace MelvoVel.Foundation {
 		public static void PlayTutorial(bool raiseEvent = true) {
 			if(_isTutorial == false) {
 				_isTutorial = true;
+				_didPlayTutorial = true;
 				currentState = GameState.OnPlayTutorial;
 				
 				if(raiseEvent && gamePlayHandler != null) {
@@ -181,6 +182,7 @@ namespace MelvoVel.Foundation {
 				_isEnd = true;
 				_isPause = false;
 				_isPlay = false;
+				_didEndTutorial = true;
 				currentState = GameState.OnEndTutorial;
 				
 				if(raiseEvent && gameEndHandler != null) {
@@ -222,12 +224,12 @@ namespace MelvoVel.Foundation {
 		public static void End(bool raiseEvent = true) {
 			// check revive state first and revert it before returning to origin state
 			if(_isRevive) {
-				EndRevive();
+				EndRevive(raiseEvent);
 				return;
 			}
 
 			if(_isTutorial) {
-				EndTutorial();
+				EndTutorial(raiseEvent);
 				return;
 			}
 
