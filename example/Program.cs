@@ -52,6 +52,9 @@ public static class Program
                 case "show":
                     Show();
                     break;
+                case "skip":
+                    RewardVideo.Skip();
+                    break;
                 case "quit":
                     Engine.Quit();
                     return 0;

@@ -1,6 +1,7 @@
 // Stand-in for the AppLovin SDK, an ad service that is not rebuilt: ads load at once when they are
 // requested; showing one prints it and sends the SDK's event strings to the listener object
-// (SendMessage "onAppLovinEventReceived"): the displayed event now, the rest on the next frame.
+// (SendMessage "onAppLovinEventReceived"): the displayed event now, the rest on the next frame. A
+// reward video that the host's RewardVideo.Skip named is closed early.
 using UnityEngine;
 using UnityHost;
 
@@ -63,9 +64,10 @@ public static class AppLovin
         rewardedLoaded = false;
         Engine.Print("ad: AppLovin reward video");
         Send("DISPLAYEDREWARDED");
+        bool skipped = RewardVideo.Next();
         Engine.Later(() =>
         {
-            Send("REWARDAPPROVEDINFO");
+            Send(skipped ? "USERCLOSEDEARLY" : "REWARDAPPROVEDINFO");
             Send("HIDDENREWARDED");
         });
     }

@@ -1,6 +1,7 @@
 // Stand-in for the AdMob SDK (GoogleMobileAds.Api), an ad service that is not rebuilt: an ad loads at
 // once when it is requested; showing it prints it and raises the SDK's events in order (opening now;
-// rewarded, for a reward video, and closed on the next frame, as the user closes it).
+// rewarded, for a reward video, and closed on the next frame, as the user closes it). A reward video
+// that the host's RewardVideo.Skip named is closed before its end: no reward.
 using System;
 using UnityHost;
 
@@ -136,11 +137,34 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Engine.Print("ad: AdMob reward video");
             OnAdOpening(this, EventArgs.Empty);
+            bool skipped = RewardVideo.Next();
             Engine.Later(() =>
             {
-                OnAdRewarded(this, new Reward());
+                if (!skipped) OnAdRewarded(this, new Reward());
                 OnAdClosed(this, EventArgs.Empty);
             });
+        }
+    }
+}
+
+namespace UnityHost
+{
+    // The user's side of a reward video: after Skip, the next one shown is closed before its end.
+    public static class RewardVideo
+    {
+        static bool skipNext;
+
+        public static void Skip()
+        {
+            skipNext = true;
+        }
+
+        // Whether the video now shown is skipped.
+        internal static bool Next()
+        {
+            bool skipped = skipNext;
+            skipNext = false;
+            return skipped;
         }
     }
 }

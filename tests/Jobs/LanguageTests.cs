@@ -29,5 +29,10 @@ public class LanguageTests
         }
         using Game next = new Game(data: data);
         Assert.Equal("Skor / 0", next.Text("score"));
+
+        // A CSV with CRLF line endings reads the same.
+        string crlf = Game.Assets("Csv/english.csv", text => text.Replace("\n", "\r\n"));
+        using Game windows = new Game(env: new Dictionary<string, string> { ["UNITY_DATA_PATH"] = crlf });
+        Assert.Equal("Score / 0", windows.Text("score"));
     }
 }

@@ -94,8 +94,15 @@ public class OffersTests
         game.Run("click shop", "wait 0.5", "click char3", "wait 0.5", "click char4", "wait 0.5");
         Assert.Equal("10", game.Text("shop_rubies"));
         Assert.Contains("image char4_selection: item_locked", game.Show());
+        // A video closed before its end buys nothing; the next one does.
+        Assert.Contains("ad: AdMob reward video", game.Run("skip", "click video_purchase", "wait 0.5"));
+        Assert.Contains("image char4_selection: item_locked", game.Show());
         Assert.Contains("ad: AdMob reward video", game.Run("click video_purchase", "wait 0.5"));
         Assert.Equal("10", game.Text("shop_rubies"));
         Assert.Contains("image char4_selection: item_selected", game.Show());
+
+        using Game skipped = new Game(1, Game.Saved(rubies: 10, more: ("periodic_free_gift", System.DateTime.Now.Ticks.ToString())));
+        skipped.Run("wait 1", "click settings", "wait 0.5", "click close_settings", "wait 0.5", "skip", "click video_gift", "wait 1");
+        Assert.Equal("10", skipped.Text("rubies"));
     }
 }

@@ -25,6 +25,9 @@ public class WheelTests
         Assert.True(Refused("click spin"));
         Assert.Equal("80", game.Text("wheel_rubies"));
 
+        // A video closed before its end pays nothing; the button comes back.
+        Assert.Contains("ad: AdMob reward video", game.Run("skip", "click wheel_video", "wait 1"));
+        Assert.Equal("80", game.Text("wheel_rubies"));
         Assert.Contains("ad: AdMob reward video", game.Run("click wheel_video", "wait 1"));
         Assert.Equal("105", game.Text("wheel_rubies"));
         Assert.False(game.Visible("wheel_video"));

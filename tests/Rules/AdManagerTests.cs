@@ -33,6 +33,19 @@ public class AdManagerTests
         AdManager.ShowRewardVideo(ok => callbacks.Add("rewarded " + ok), () => callbacks.Add("closed"));
         Engine.Step();
         Assert.Equal(new[] { "rewarded True", "closed" }, callbacks);
-        Assert.Contains("closed", listener.events);
+        Assert.Equal(new[] { "rewarded True", "closed" }, listener.events);
+
+        // An AdMob interstitial reports its close, and so does the one fetched after it.
+        AdMobAd admob = new AdMobAd();
+        admob.SetIds(new Id(), new Id(), new Id());
+        admob.FetchInterstitial();
+        admob.RegisterEvents();
+        listener.events.Clear();
+        for (int i = 0; i < 2; i++)
+        {
+            admob.ShowInterstitial();
+            Engine.Step();
+        }
+        Assert.Equal(new[] { "closed", "closed" }, listener.events);
     }
 }

@@ -135,6 +135,10 @@ public class EngineRuntimeTests
         Assert.Equal(new[] { "closing", "start", "middle", "close finish", "opening", "end", "open finish" }, view.log);
         Assert.True(UiManager.eligibleForClick && view.isOpen);
         Assert.False(UiManager.isViewOnTransition || overlay.gameObject.activeSelf);
+
+        UiManager.SetCurrentView(null);
+        Assert.False(UiManager.IsCurrentViewEquals(UiSceneName.Gameplay, UiViewName.Menu));
+        UiManager.SetCurrentView(view);
     }
 
     static ModalManager modals;
@@ -191,6 +195,28 @@ public class EngineRuntimeTests
         Engine.Run(0.2f);
         Assert.False(ModalManager.isOpenModal);
         Assert.False(modal.activeSelf || modalBox.activeSelf);
+
+        // The icon shows on each modal that has one, a revive icon only on its own modal.
+        GameObject icon = modalBox.transform.FindChild("icon").gameObject, coin = icon.transform.FindChild("coin").gameObject;
+        foreach ((ModalManager.Icon kind, bool shown, bool coinShown) in new[] { (ModalManager.Icon.None, false, false), (ModalManager.Icon.CoinRevive, true, true), (ModalManager.Icon.Success, true, false) })
+        {
+            ModalManager.DisplayOKModal("OK", "Icon", "", kind);
+            Assert.Equal((shown, coinShown), (icon.activeSelf, coin.activeSelf));
+            manager.PositiveButton();
+            Engine.Run(0.2f);
+        }
+    }
+
+    [Fact]
+    public void ImageAlphaAndFillTakeFractions()
+    {
+        Scene.Host host = new GameObject("images").AddComponent<Scene.Host>();
+        Image image = new GameObject("bar").AddComponent<Image>();
+        image.SetAlpha(0.5f);
+        Assert.Equal(0.5f, image.color.a);
+        host.StartCoroutine(image.FillAmount(Color.white, Color.white, 40, 0.2f));
+        Engine.Run(0.3f);
+        Assert.Equal(0.4f, image.fillAmount, 2);
     }
 
     [Fact]
@@ -220,6 +246,13 @@ public class EngineRuntimeTests
         Assert.Same(config.clips[1].clip, first.clip);
         Assert.True(first.isPlaying);
         Assert.Equal(count, config.sources.Count);
+
+        // Muted, a source played with a callback calls back at once.
+        SoundManager.Toggle();
+        called = false;
+        SoundManager.Play(second, () => called = true);
+        Assert.True(called);
+        SoundManager.Toggle();
     }
 
     [Fact]
@@ -234,6 +267,13 @@ public class EngineRuntimeTests
         Assert.Equal(1, runs);
         Engine.Run(0.5f);
         Assert.Equal(1, runs);
+
+        // Two waits at once each run their own action at its own time.
+        List<string> ran = new List<string>();
+        AppController.WaitAction(() => ran.Add("late"), 0.5f);
+        AppController.WaitAction(() => ran.Add("soon"), 0.2f);
+        Engine.Run(0.6f);
+        Assert.Equal(new[] { "soon", "late" }, ran);
     }
 
     [Fact]
@@ -242,19 +282,19 @@ public class EngineRuntimeTests
         SoundConfig sound = Scene.Sound();
         GameObject cameraObject = new GameObject("main_camera") { tag = "MainCamera" };
         Transform camera = cameraObject.AddComponent<Camera>().transform;
-        GameObject menu = new GameObject("menu_buttons"), go = new GameObject("settings_panel");
+        GameObject menu = new GameObject("menu_buttons"), go = new GameObject("settings_panel"), content = Scene.Child(go, "content");
         Panel panel = go.AddComponent<Panel>();
         Vector3 start = new Vector3(10f, 0f, -10f), end = new Vector3(20f, 0f, -10f), home = new Vector3(0f, 0f, -10f);
         foreach (FieldInfo f in typeof(Panel).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(GameObject[])))
             f.SetValue(panel, new GameObject[0]);
-        Scene.Set(panel, "panel", go, "transitionTime", 0.25f, "start", start, "end", end, "home", home,
+        Scene.Set(panel, "panel", content, "transitionTime", 0.25f, "start", start, "end", end, "home", home,
             "objectsToHideOnOpen", new[] { menu }, "objectsToShowOnCloseFinish", new[] { menu });
         Engine.Run(0.5f);
-        Assert.False(go.activeSelf);
+        Assert.False(content.activeSelf);
 
         UiManager.eligibleForClick = true;
         panel.Open();
-        Assert.True(go.activeSelf);
+        Assert.True(content.activeSelf);
         Assert.False(menu.activeSelf || panel.IsOpen() || UiManager.eligibleForClick);
         Assert.Same(panel, Panel.GetCurrentPanel());
         Assert.Contains(sound.sources, s => s.isPlaying && s.clip == sound.clips[(int)SoundName.Button].clip);
@@ -269,8 +309,14 @@ public class EngineRuntimeTests
         Assert.Null(Panel.GetCurrentPanel());
         Engine.Run(0.4f);
         Assert.Equal(home, camera.position);
-        Assert.False(go.activeSelf);
+        Assert.False(content.activeSelf);
         Assert.True(menu.activeSelf && UiManager.eligibleForClick);
+
+        panel.Open();
+        Engine.Run(0.4f);
+        Assert.True(go.activeSelf && content.activeSelf && panel.IsOpen());
+        panel.Close();
+        Engine.Run(0.4f);
         UnityEngine.Object.Destroy(cameraObject);
         Engine.Step();
     }

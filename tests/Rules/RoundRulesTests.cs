@@ -211,6 +211,14 @@ public class RoundRulesTests
         Assert.False(p.shieldActivated || p.shieldBg.gameObject.activeSelf);
         Assert.False(p.basePlatform.enemy.collider2d.enabled);
         Assert.True(p.sprite.enabled);
+
+        // A shield taken in the next round lasts its own ten seconds.
+        Assert.True(Touch(17));
+        p.ResetPlayer();
+        Engine.Run(5f);
+        Assert.True(Touch(17));
+        Engine.Run(6f);
+        Assert.True(p.shieldActivated);
         Touch(12);
         Assert.Equal(score + 4, StatManager.GetCurrentScore());
         Assert.True(p.springEnabled && !p.rb.isKinematic);

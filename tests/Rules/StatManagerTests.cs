@@ -46,4 +46,20 @@ public class StatManagerTests
         Assert.Equal(spent + 3725, saved.totalTimespent);
         Assert.True(PlayerPrefs.HasKey("stats_test_stat_data"));
     }
+
+    [Fact]
+    public void AnotherKeyLoadsItsOwnStatsAndScoringMeasuresProgressTowardTheBest()
+    {
+        PlayerPrefs.SetString("stats_other_stat_data", "{\"bestScore\":20,\"lastScore\":0,\"totalScore\":20,\"totalPlayed\":1,\"totalTimespent\":0}");
+        StatManager.SetKey("stats_test", true);
+        StatManager.SetKey("stats_other", true);
+        Assert.Equal(20, StatManager.GetBestScore());
+
+        StatManager.Flush();
+        StatManager.AddScore(5);
+        Assert.Equal(25, StatManager.GetBestScoreProgress());
+        StatManager.AddScore(20);
+        Assert.Equal(100, StatManager.GetBestScoreProgress());
+        StatManager.Flush();
+    }
 }

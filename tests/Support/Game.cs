@@ -59,8 +59,8 @@ public sealed class Game : IDisposable
     public static string Assets(string resource, Func<string, string> edit)
     {
         string assets = NewFolder(), folder = Path.Combine(assets, "0", "Resources"), source = Root("src/Assets");
-        Directory.CreateDirectory(folder);
-        string file = Directory.GetFiles(source, resource, SearchOption.AllDirectories).First(f => f.Contains("Resources"));
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(folder, resource)));
+        string file = Directory.GetFiles(source, Path.GetFileName(resource), SearchOption.AllDirectories).First(f => f.Contains("Resources"));
         File.WriteAllText(Path.Combine(folder, resource), edit(File.ReadAllText(file)));
         foreach (string dir in Directory.GetDirectories(source))
             Directory.CreateSymbolicLink(Path.Combine(assets, Path.GetFileName(dir)), dir);
