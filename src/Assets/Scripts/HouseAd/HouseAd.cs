@@ -70,8 +70,7 @@ namespace MelvoVel.HouseAd
             List<HouseAdData> moreGamesAdList = GetMoreGamesAd();
             int prefabItemListSize = items.Count;
             int houseAdDataListSize = moreGamesAdList.Count;
-            int size = houseAdDataListSize;
-            for (int i = 0; i < size; i++)
+            for (int i = 0; i < houseAdDataListSize; i++)
             {
                 MoreGameUiItem instance = null;
                 if(i < prefabItemListSize)

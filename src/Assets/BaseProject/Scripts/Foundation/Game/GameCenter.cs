@@ -131,12 +131,9 @@ namespace MelvoVel.Foundation
 			if (Social.localUser.authenticated)
 			{
 								PlayGamesPlatform.Instance.SignOut ();
-                OnBusy (false);
 			}
-			else
-			{
-				OnBusy (false);
-			}
+
+			OnBusy (false);
 		}
 
 		public static void ShowLeaderboardUi (Action<bool> callback = null)
