@@ -14,7 +14,6 @@ namespace MelvoVel.Foundation
     static bool isInit = false;
     static MonoBehaviour _mono;
     static SoundMode _soundMode;
-    static Action<SoundMode> re;
 
     public static Action<SoundMode> OnChangeMode = (SoundMode a) => { };
 

@@ -99,10 +99,10 @@ namespace MelvoVel.Foundation
 
     public static StatData LoadStatData(string key)
     {
-      string fileNameByKey = GetKeyWithPostfix(key);
-      if (PlayerPrefs.HasKey(fileNameByKey))
+      string prefsKey = GetKeyWithPostfix(key);
+      if (PlayerPrefs.HasKey(prefsKey))
       {
-        return JsonUtility.FromJson<StatData>(PlayerPrefs.GetString(fileNameByKey));
+        return JsonUtility.FromJson<StatData>(PlayerPrefs.GetString(prefsKey));
       }
       else
       {
@@ -310,11 +310,11 @@ namespace MelvoVel.Foundation
     {
       if (_bestScoreProgress < 100 && IsScoreDataWasLoaded())
       {
-        int _newCalculation = _statData.bestScore == 0 ? 0 : (int)((float)currentScore / _statData.bestScore * 100);
+        int _newProgress = _statData.bestScore == 0 ? 0 : (int)((float)currentScore / _statData.bestScore * 100);
 
-        if (_newCalculation != _bestScoreProgress)
+        if (_newProgress != _bestScoreProgress)
         {
-          _bestScoreProgress = _newCalculation;
+          _bestScoreProgress = _newProgress;
 
           if (statDataEvent != null)
             statDataEvent.OnBestScoreProgressValueChange(_bestScoreProgress);
@@ -380,10 +380,10 @@ namespace MelvoVel.Foundation
       return formattedString.ToString();
     }
 
-    public static void Print(string @string)
+    public static void Print(string message)
     {
       if (debug)
-        Debug.Log("ScoreManager : " + @string);
+        Debug.Log("ScoreManager : " + message);
     }
   }
 }

@@ -204,7 +204,7 @@ namespace MelvoVel.Foundation
 		
 		static void OnAuthComplete (bool success)
 		{
-			PlayerPrefs.SetInt (AUTO_AUTH, success ? 0 : 1);
+			PlayerPrefs.SetInt (AUTO_AUTH, (int)(success ? AutoAuth.Enabled : AutoAuth.Disabled));
 		}
 		
 		public static void ReportProgress (int levelIndex, int score, Action<bool> callback = null)

@@ -13,7 +13,7 @@ namespace MelvoVel.Foundation
 		[SerializeField] private Transform button;
 
 		private Vector3 startScale = Vector3.one, endScale = Vector3.one * 0.92f;
-		private float speed = 0.06f;
+		private float duration = 0.06f;
 		private LocalePanel localePanel;
 		private bool isRunning;
 		private Language currentLocale;
@@ -67,7 +67,7 @@ namespace MelvoVel.Foundation
 			{
 				button.localScale = Vector3.Lerp (startScale, endScale, i);
 				yield return null;
-				i += Time.deltaTime / speed;
+				i += Time.deltaTime / duration;
 			}
 
 			button.localScale = endScale;
@@ -77,7 +77,7 @@ namespace MelvoVel.Foundation
 			{
 				button.localScale = Vector3.Lerp (endScale, startScale, i);
 				yield return null;
-				i += Time.deltaTime / speed;
+				i += Time.deltaTime / duration;
 			}
 
 			button.localScale = startScale;

@@ -69,11 +69,11 @@ namespace MelvoVel.Foundation
 			if (textAsset)
 			{
 				words.Clear();
-				var data = textAsset.text.Split (new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+				var lines = textAsset.text.Split (new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
-				for (int i = 0; i < data.Length; i++)
+				for (int i = 0; i < lines.Length; i++)
 				{
-					var split = data[i].Split (new char[] { ',' }, 2);
+					var split = lines[i].Split (new char[] { ',' }, 2);
 
 					if (split.Length == 2)
 					{

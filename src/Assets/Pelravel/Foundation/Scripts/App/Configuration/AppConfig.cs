@@ -88,11 +88,11 @@ namespace MelvoVel.Foundation {
 
 		public static void WriteFile(string directory, string filename, string contents) {
 
-			string classFile = Path.Combine(Application.dataPath, directory);
-			if(!Directory.Exists(classFile)) {
-				Directory.CreateDirectory(classFile);
+			string directoryPath = Path.Combine(Application.dataPath, directory);
+			if(!Directory.Exists(directoryPath)) {
+				Directory.CreateDirectory(directoryPath);
 			}
-			string path = classFile + filename;
+			string path = directoryPath + filename;
 			File.WriteAllText(path, contents);
 
 			#if UNITY_EDITOR
