@@ -90,16 +90,16 @@ namespace MelvoVel.Ads
 		public bool IsAvailableRewardVideo()
 		{
 			if (!enable) {
-				AdManager.Debug ("AdMob Not Enable");
+				AdManager.DebugLog ("AdMob Not Enable");
 				return false;
 			}
 
 			if (!rewardBasedVideo.IsLoaded()) {
-				AdManager.Debug ("AdMob RewardVideo Not Available.");
+				AdManager.DebugLog ("AdMob RewardVideo Not Available.");
 				InitializeRewardVideo ();
 				return false;
 			} else {
-				AdManager.Debug ("AdMob RewardVideo Available");
+				AdManager.DebugLog ("AdMob RewardVideo Available");
 				return true;
 			}
 		}
@@ -107,22 +107,22 @@ namespace MelvoVel.Ads
 		public bool IsAvailableInterstitial()
 		{
 			if (!enable) {
-				AdManager.Debug ("AdMob Not Enable");
+				AdManager.DebugLog ("AdMob Not Enable");
 				return false;
 			}
 
 			if(interstitial == null) {
-				AdManager.Debug ("AdMob Interstital Object Is Null");
+				AdManager.DebugLog ("AdMob Interstital Object Is Null");
 				return false;
 			}
 
 			if (!interstitial.IsLoaded ()) {
-				AdManager.Debug ("AdMob Interstital Not Available");
+				AdManager.DebugLog ("AdMob Interstital Not Available");
 				if (!isInterstitialRequested)
 					FetchInterstitial ();
 				return false;
 			} else {
-				AdManager.Debug ("AdMob Interstital Available");
+				AdManager.DebugLog ("AdMob Interstital Available");
 				return true;
 			}
 		}
@@ -141,7 +141,7 @@ namespace MelvoVel.Ads
 
 			bannerView.LoadAd(request);
 
-			AdManager.Debug ("AdMob Banner Initializing.");
+			AdManager.DebugLog ("AdMob Banner Initializing.");
 		}
 
 		public void FetchInterstitial()
@@ -162,7 +162,7 @@ namespace MelvoVel.Ads
 
 			interstitial.LoadAd(request);
 
-			AdManager.Debug ("AdMob Interstitial Requesting.");
+			AdManager.DebugLog ("AdMob Interstitial Requesting.");
 		}
 
 		public void ShowBanner()
@@ -170,7 +170,7 @@ namespace MelvoVel.Ads
 			if (bannerView != null)
 			{
 				bannerView.Show ();
-				AdManager.Debug ("AdMob Banner Shown.");
+				AdManager.DebugLog ("AdMob Banner Shown.");
 			}
 		}
 
@@ -178,7 +178,7 @@ namespace MelvoVel.Ads
 		{
 			if (bannerView != null)
 			{
-				AdManager.Debug ("AdMob Banner Hidden");
+				AdManager.DebugLog ("AdMob Banner Hidden");
 				bannerView.Hide();
 			}
 		}
@@ -186,7 +186,7 @@ namespace MelvoVel.Ads
 		public void ShowInterstitial()
 		{
 				interstitial.Show();
-				AdManager.Debug ("AdMob Interstital Shown");
+				AdManager.DebugLog ("AdMob Interstital Shown");
 		}
 
 		public void InitializeRewardVideo()
@@ -194,14 +194,14 @@ namespace MelvoVel.Ads
 			rewardBasedVideo = RewardBasedVideoAd.Instance;
 			AdRequest request = new AdRequest.Builder ().Build ();
 			rewardBasedVideo.LoadAd (request, rewardAdId.GetPlatformBasedId());
-			AdManager.Debug ("AdMob Reward Video Requesting");
+			AdManager.DebugLog ("AdMob Reward Video Requesting");
 		}
 
 		public void ShowRewardVideo()
 		{
 			rewardBasedVideo.Show ();
 			rewardVideoWasCalled = true;
-				AdManager.Debug ("AdMob Reward Video Shown");
+				AdManager.DebugLog ("AdMob Reward Video Shown");
 		}
 
 		// ----------------------------------------------------
@@ -278,11 +278,11 @@ namespace MelvoVel.Ads
 			OnUserWatchedEntireVideoInternal (true);
 		}
 
-		void OnUserWatchedEntireVideoInternal(bool value)
+		void OnUserWatchedEntireVideoInternal(bool rewarded)
 		{
 			if (rewardVideoWasCalled) {
 				rewardVideoWasCalled = false;
-				AdManager.OnRewarded (value);
+				AdManager.OnRewarded (rewarded);
 			}
 		}
 

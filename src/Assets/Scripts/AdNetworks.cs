@@ -103,30 +103,28 @@ namespace MelvoVel.Ads
 
 					adPrioriries.GetAdPriority ().CheckNetworkAvailability (networkArray [i].GetName (), out isBannerNetworkAvailable, out isInterstitialNetworkAvailable, out isRewardNetworkAvailable);
 
-					bool val = isBannerNetworkAvailable || isInterstitialNetworkAvailable || isRewardNetworkAvailable;
-
-					if (val) {
+					if (isBannerNetworkAvailable || isInterstitialNetworkAvailable || isRewardNetworkAvailable) {
 
 						networkArray [i].InitializeSdk();
 
 						if (isBannerNetworkAvailable) {
-							IBannerAd value = networkArray [i] as IBannerAd;
-							if (value != null) {
-								value.InitializeBanner ();
+							IBannerAd banner = networkArray [i] as IBannerAd;
+							if (banner != null) {
+								banner.InitializeBanner ();
 							}
 						}
 
 						if (isInterstitialNetworkAvailable) {
-							IInterstitialAd value = networkArray [i] as IInterstitialAd;
-							if (value != null) {
-								value.FetchInterstitial ();
+							IInterstitialAd interstitial = networkArray [i] as IInterstitialAd;
+							if (interstitial != null) {
+								interstitial.FetchInterstitial ();
 							}
 						}
 
 						if (isRewardNetworkAvailable) {
-							IRewardVideoAd value = networkArray [i] as IRewardVideoAd;
-							if (value != null) {
-								value.InitializeRewardVideo ();
+							IRewardVideoAd video = networkArray [i] as IRewardVideoAd;
+							if (video != null) {
+								video.InitializeRewardVideo ();
 							}
 						}
 

@@ -50,8 +50,8 @@ namespace MelvoVel.HouseAd
 			featuredAdFrequency = -1;
 			SimpleJSON.JSONNode node = SimpleJSON.JSON.Parse(json);
 
-			bool response = node[0].AsBool;
-			if (response)
+			bool success = node[0].AsBool;
+			if (success)
 			{
 				List<HouseAdData> houseAdDatas = new List<HouseAdData>();
 

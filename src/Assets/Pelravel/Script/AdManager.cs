@@ -200,7 +200,7 @@ namespace MelvoVel.Ads
 			}
 		}
 
-		public static	void Debug(string text)
+		public static	void DebugLog(string text)
 		{
 			if (settings.debug)
 				UnityEngine.Debug.Log (text);

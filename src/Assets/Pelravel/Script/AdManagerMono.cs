@@ -12,41 +12,41 @@ namespace MelvoVel.Ads
 			this.applovin = applovin;
 		}
 
-		private void onAppLovinEventReceived(string events) {
-			AdManager.Debug ("Applovin Event : " + events);
-			if (events.Contains ("DISPLAYED"))
+		private void onAppLovinEventReceived(string eventName) {
+			AdManager.DebugLog ("Applovin Event : " + eventName);
+			if (eventName.Contains ("DISPLAYED"))
 			{
 				
 			}
-			else if (events.Contains ("HIDDENINTER"))
+			else if (eventName.Contains ("HIDDENINTER"))
 			{
 				AdManager.OnAdClosed ();
 				applovin.FetchInterstitial ();
 			}
 			// Some interstitial ad events do not return the name of the ad (i.e. LOADFAILED)
-			else if (String.Equals (events, "LOADINTERFAILED"))
+			else if (String.Equals (eventName, "LOADINTERFAILED"))
 			{
 				AdManager.OnAdFailedToLoad (applovin, AdType.Interstitial);
 			}
 			// Ad Video Events ..
-			else if (events.Contains ("REWARDREJECTED")){
+			else if (eventName.Contains ("REWARDREJECTED")){
 				AdManager.OnRewarded (false);
 			}
-			else if (events.Contains ("USERCLOSEDEARLY")) {
+			else if (eventName.Contains ("USERCLOSEDEARLY")) {
 				AdManager.OnRewarded (false);
 			}
-			else if (events.Contains ("REWARDAPPROVEDINFO")) {
+			else if (eventName.Contains ("REWARDAPPROVEDINFO")) {
 				AdManager.OnRewarded (true);
 			}
-			else if (events.Contains ("LOADREWARDEDFAILED")) {
+			else if (eventName.Contains ("LOADREWARDEDFAILED")) {
 				AdManager.OnAdFailedToLoad (applovin, AdType.RewardVideo);
 			}
-			else if (events.Contains ("HIDDENREWARDED")) {
+			else if (eventName.Contains ("HIDDENREWARDED")) {
 				AdManager.OnAdClosed ();
 				applovin.InitializeRewardVideo ();
 			}
 			// Handling Application Leave.
-			else if (events.Contains ("CLICKED")) {
+			else if (eventName.Contains ("CLICKED")) {
 				AdManager.OnAdLeavingApplication ();
 			}
 		}

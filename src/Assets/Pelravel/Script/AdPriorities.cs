@@ -22,8 +22,7 @@ namespace MelvoVel.Ads
 
 		public void GetNetworkNames(out AdNetworks.Name[] banner, out AdNetworks.Name[] interstital, out AdNetworks.Name[] rewardVideo)
 		{
-			AdPriority p = GetAdPriority ();
-			p.GetNetworks (out banner, out interstital, out rewardVideo);
+			GetAdPriority ().GetNetworks (out banner, out interstital, out rewardVideo);
 		}
 
 		public AdPriority GetAdPriority()

@@ -34,14 +34,14 @@ namespace MelvoVel.Ads
 		public bool IsAvailableRewardVideo()
 		{
 			if (!enable) {
-				AdManager.Debug ("Applovin Not Enable");
+				AdManager.DebugLog ("Applovin Not Enable");
 				return false;
 			}
 			if (AppLovin.IsIncentInterstitialReady()) {
-				AdManager.Debug ("AppLovin RewardVideo Available");
+				AdManager.DebugLog ("AppLovin RewardVideo Available");
 				return true;
 			} else {
-				AdManager.Debug ("Applovin RewardVideo Not Available");
+				AdManager.DebugLog ("Applovin RewardVideo Not Available");
 				InitializeRewardVideo ();
 				return false;
 			}
@@ -50,14 +50,14 @@ namespace MelvoVel.Ads
 		public bool IsAvailableInterstitial()
 		{
 			if (!enable) {
-				AdManager.Debug ("Applovin Not Enable");
+				AdManager.DebugLog ("Applovin Not Enable");
 				return false;
 			}
 			if (AppLovin.HasPreloadedInterstitial()) {
-				AdManager.Debug ("AppLovin Interstitial Available");
+				AdManager.DebugLog ("AppLovin Interstitial Available");
 				return true;
 			} else {
-				AdManager.Debug ("AppLovin Interstitial Not Available");
+				AdManager.DebugLog ("AppLovin Interstitial Not Available");
 				FetchInterstitial ();
 				return false;
 			}
@@ -75,25 +75,25 @@ namespace MelvoVel.Ads
 		public void InitializeRewardVideo()
 		{
 			AppLovin.LoadRewardedInterstitial ();
-			AdManager.Debug ("Applovin Reward Video Requesting");
+			AdManager.DebugLog ("Applovin Reward Video Requesting");
 		}
 		
 		public void ShowRewardVideo()
 		{
 			AppLovin.ShowRewardedInterstitial ();
-			AdManager.Debug ("Applovin Reward Video Shown");
+			AdManager.DebugLog ("Applovin Reward Video Shown");
 		}
 
 		public void FetchInterstitial()
 		{
 			AppLovin.PreloadInterstitial ();
-			AdManager.Debug ("Applovin Interstitial Requesting");
+			AdManager.DebugLog ("Applovin Interstitial Requesting");
 		}
 
 		public void ShowInterstitial()
 		{
 			AppLovin.ShowInterstitial ();
-			AdManager.Debug ("Applovin Interstital Shown");
+			AdManager.DebugLog ("Applovin Interstital Shown");
 		}
 
 		public void RegisterEvents()

@@ -22,17 +22,17 @@ namespace MelvoVel.HouseAd
 
         public static bool isReady { get { return _isReady; } }
 
-        public static void Initialize(GameObject obj, bool externalStorageWritePermission = true)
+        public static void Initialize(GameObject dontDestroyObject, bool externalStorageWritePermission = true)
         {
             if (!initCalled)
             {
                 initCalled = true;
                 _isReady = false;
                 settings = HouseAdSettings.GetInstance();
-                mono = obj.GetComponent<HouseAdMonoHelper>();
+                mono = dontDestroyObject.GetComponent<HouseAdMonoHelper>();
                 if (mono == null)
                 {
-                    mono = obj.AddComponent<HouseAdMonoHelper>();
+                    mono = dontDestroyObject.AddComponent<HouseAdMonoHelper>();
                 }
 
                 if (settings.loadDelay > 0.0f)
@@ -164,40 +164,40 @@ namespace MelvoVel.HouseAd
             DebugLog("Remote load complete");
         }
 
-        static void SortByIncreasingOrder(List<HouseAdData> a)
+        static void SortByIncreasingOrder(List<HouseAdData> adList)
         {
             {
-                int size = a.Count;
+                int size = adList.Count;
                 HouseAdData temp;
                 for (int i = 0; i <= size - 2; i++)
                 {
                     for (int j = 0; j <= size - 2; j++)
                     {
-                        if (a[j].moreOrder > a[j + 1].moreOrder)
+                        if (adList[j].moreOrder > adList[j + 1].moreOrder)
                         {
-                            temp = a[j + 1];
-                            a[j + 1] = a[j];
-                            a[j] = temp;
+                            temp = adList[j + 1];
+                            adList[j + 1] = adList[j];
+                            adList[j] = temp;
                         }
                     }
                 }
             }
         }
 
-        static void SortByDecreasingOrder(List<HouseAdData> a)
+        static void SortByDecreasingOrder(List<HouseAdData> adList)
         {
             {
-                int size = a.Count;
+                int size = adList.Count;
                 HouseAdData temp;
                 for (int i = 0; i <= size - 2; i++)
                 {
                     for (int j = 0; j <= size - 2; j++)
                     {
-                        if (a[j].moreOrder < a[j + 1].moreOrder)
+                        if (adList[j].moreOrder < adList[j + 1].moreOrder)
                         {
-                            temp = a[j + 1];
-                            a[j + 1] = a[j];
-                            a[j] = temp;
+                            temp = adList[j + 1];
+                            adList[j + 1] = adList[j];
+                            adList[j] = temp;
                         }
                     }
                 }

@@ -26,8 +26,8 @@ namespace MelvoVel.HouseAd
         private HouseAdData randomFeaturedAd = null;
         private bool _isOpen = false;
         private static IFeaturedAdCloseHandler featuredAdCloseHandler = null;
-        private Color transparentColor = new Color(0, 0, 0, 0);
-        private Color whiteColor = new Color(1, 1, 1, 1);
+        private Color transparentColor = Color.clear;
+        private Color whiteColor = Color.white;
 
         private static FeaturedAdUi self;
 
@@ -82,16 +82,14 @@ namespace MelvoVel.HouseAd
             {
                 busy = true;
                 StartCoroutine(
-                    Animator(settings.featuredAdSettings.fadeSpeed,
+                    Animate(settings.featuredAdSettings.fadeSpeed,
                     delegate (float value)
                     {
-                        Color temp = new Color(
+                        overlay.color = new Color(
                             settings.featuredAdSettings.overlayColor.r,
                             settings.featuredAdSettings.overlayColor.g,
                             settings.featuredAdSettings.overlayColor.b,
                             Mathf.Lerp(settings.featuredAdSettings.alpha, 0, value));
-
-                        overlay.color = temp;
 
                         Color tempColor = Color.Lerp(whiteColor, transparentColor, value);
                         featuredAd.color = tempColor;
@@ -187,16 +185,14 @@ namespace MelvoVel.HouseAd
             {
                 busy = true;
                 StartCoroutine(
-                    Animator(settings.featuredAdSettings.fadeSpeed,
+                    Animate(settings.featuredAdSettings.fadeSpeed,
                     delegate (float value)
                     {
-                        Color temp = new Color(
+                        overlay.color = new Color(
                             settings.featuredAdSettings.overlayColor.r,
                             settings.featuredAdSettings.overlayColor.g,
                             settings.featuredAdSettings.overlayColor.b,
                             Mathf.Lerp(0, settings.featuredAdSettings.alpha, value));
-
-                        overlay.color = temp;
 
                         Color tempColor = Color.Lerp(transparentColor, whiteColor, value);
                         featuredAd.color = tempColor;
@@ -228,7 +224,7 @@ namespace MelvoVel.HouseAd
             }
         }
 
-        IEnumerator Animator(float time, Action<float> run, Action callback = null)
+        IEnumerator Animate(float time, Action<float> run, Action callback = null)
         {
             for (float i = 0; i <= 1.0f; i += Time.deltaTime / time)
             {
