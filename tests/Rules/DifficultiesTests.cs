@@ -19,8 +19,8 @@ public class DifficultiesTests
             Assert.Equal(4f, Difficulties.GetPlatfromSpeed(-1));
             easy.Add(Difficulties.GetPlatfromSize(0));
             expert.Add(Difficulties.GetPlatfromSize(801));
-            Assert.False(Difficulties.GetPercent(0));
-            Assert.True(Difficulties.GetPercent(100));
+            Assert.False(Difficulties.PercentChance(0));
+            Assert.True(Difficulties.PercentChance(100));
         }
         Assert.Equal(new HashSet<float> { 4f, 5f }, low);
         Assert.Equal(new HashSet<float> { 5f, 6f }, mid);

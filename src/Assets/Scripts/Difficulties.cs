@@ -72,7 +72,7 @@ public static class Difficulties
 				return platformSize [2];
 		}
 
-		public static bool GetPercent (int percent)
+		public static bool PercentChance (int percent)
 		{
 				return UnityEngine.Random.Range (0, 100) < percent;
 		}

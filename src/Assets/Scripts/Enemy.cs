@@ -12,7 +12,7 @@ public class Enemy : MonoBehaviour
 		public SpriteRenderer spriteRenderer;
 		public Animator animator;
 		private float sinValue;
-		private float c;
+		private float idleRunTime;
 		private float sign;
 		private Transform t;
 		private Transform childT;
@@ -36,8 +36,8 @@ public class Enemy : MonoBehaviour
 		}
 
 				if (idleRun) {
-						c += Time.deltaTime;
-				sinValue = Mathf.Sin (c * idleRunSpeed);
+						idleRunTime += Time.deltaTime;
+				sinValue = Mathf.Sin (idleRunTime * idleRunSpeed);
 				scale = sinValue < 0f ? rightScale : leftScale;
 				temp.x = scale.x * sign;
 				temp.y = scale.y;
@@ -108,7 +108,7 @@ public void SetActive (bool value, float speed = 0f, Direction platformSide = Di
 						t.localPosition = rightPos;
 						childT.localScale = rightScale;
 				}
-				c = 0f;
+				idleRunTime = 0f;
 				idleRun = true;
 				this.platformSide = platformSide;
 				collider2d.enabled = true;

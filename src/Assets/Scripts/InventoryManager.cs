@@ -97,9 +97,8 @@ public class SnapZoom : MonoBehaviour
 
             if (difference < 0.5f)
             {
-                int _index = i;
                 pos = 35f - (difference * 50);
-                items[_index].parentRect.anchoredPosition = new Vector3(0f, pos); // Position Items
+                items[i].parentRect.anchoredPosition = new Vector3(0f, pos); // Position Items
             }
             else if (difference > 0.5f)
             {

@@ -529,9 +529,9 @@ public class Player : MonoBehaviour
     /// <summary>
     /// The game ended with a physical rotating equation. The platfrom is skew so the player rotates and player jumps to upside. Game is over.
     /// </summary>
-    /// <param name="leftRayCast">Left ray controls left side have support is existing.</param>
-    /// <param name="rightRayCast">Right ray controls right side have support is existing.</param>
-    public void GameEndForRayCast(bool leftRayCast, bool rightRayCast)
+    /// <param name="leftHit">Left ray controls left side have support is existing.</param>
+    /// <param name="rightHit">Right ray controls right side have support is existing.</param>
+    public void GameEndForRayCast(bool leftHit, bool rightHit)
     {
         if (!isDying)
         {
@@ -542,22 +542,22 @@ public class Player : MonoBehaviour
             rb.isKinematic = false;
 
             tempV2 = VECTOR.V2_0;
-            float a_ = 0;
+            float fallTorque = 0;
 
-            if (!leftRayCast)
+            if (!leftHit)
             {
                 tempV2.x = -10f;
                 tempV2.y = 10f;
-                a_ = -5;
+                fallTorque = -5;
             }
-            else if (!rightRayCast)
+            else if (!rightHit)
             {
                 tempV2.x = 10f;
                 tempV2.y = 10f;
-                a_ = 5;
+                fallTorque = 5;
             }
 
-            rb.AddTorque(a_, ForceMode2D.Impulse);
+            rb.AddTorque(fallTorque, ForceMode2D.Impulse);
             rb.AddForce(tempV2, ForceMode2D.Impulse);
 
             lastStandPlatform.enemy.Move(false);

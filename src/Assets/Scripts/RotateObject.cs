@@ -4,7 +4,7 @@ public class RotateObject : MonoBehaviour
 {
     [SerializeField]
     private bool rotate;
-    private Vector3 v;
+    private Vector3 offset;
     private Vector3 center;
 
     [Range(1f, 2f)]
@@ -21,30 +21,30 @@ public class RotateObject : MonoBehaviour
     void Start()
     {
         center = transform.localPosition;
-        v = transform.localPosition + new Vector3(distance, 0, 0) - center;
+        offset = transform.localPosition + new Vector3(distance, 0, 0) - center;
     }
     void Update()
     {
         Rotate();
     }
 
-    public void SetRotate(bool b)
+    public void SetRotate(bool value)
     {
-        rotate = b;
+        rotate = value;
     }
 
     private void Rotate()
     {
         if (rotate)
         {
-            v = Quaternion.AngleAxis(degreesPerSecond * Time.deltaTime * rotationSpeed *  (int)direction, Vector3.forward) * v;
-            transform.localPosition = center + v;
+            offset = Quaternion.AngleAxis(degreesPerSecond * Time.deltaTime * rotationSpeed *  (int)direction, Vector3.forward) * offset;
+            transform.localPosition = center + offset;
         }
     }
 
     public void ResetRotatation()
     {
         center = transform.localPosition;
-        v = transform.localPosition + new Vector3(distance, 0, 0) - center;
+        offset = transform.localPosition + new Vector3(distance, 0, 0) - center;
     }
 }

@@ -247,7 +247,7 @@ public class PlatformFactory : MonoBehaviour
         //When wing or spring or bestscore stand is active the platfrom size is 4 block. Otherwise size of the platform is defined by the best score.
         randPlatformSize = (springStep || wingStep || isAvailableBestScoreStand) ? Difficulties.platformSize[2] : Difficulties.GetPlatfromSize(tempBestScore);
         wingTime = !wingStep && !springStep && self.enableWing && Wing.IsAvailable();
-        springTime = !wingStep && !springStep && self.enableSpring && !wingTime && Difficulties.GetPercent(20);
+        springTime = !wingStep && !springStep && self.enableSpring && !wingTime && Difficulties.PercentChance(20);
         enemyTime = self.enableEnemy && !wingTime && !wingStep && !springStep && Enemy.IsAvailable(randPlatformSize, 50);
 
         //Spike is only avaible for long platform and this platfrom does not has wing, spring and bestscore stand. The platform 4 block is long for place the spikes.

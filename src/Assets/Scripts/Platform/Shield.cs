@@ -24,10 +24,10 @@ public class Shield : MonoBehaviour
     /// <summary>
     /// Activation of the shield.
     /// </summary>
-    /// <param name="b"></param>
-    public void SetActive(bool b)
+    /// <param name="value"></param>
+    public void SetActive(bool value)
     {
-        gameObject.SetActive(b);
-        collider2D.enabled = b;
+        gameObject.SetActive(value);
+        collider2D.enabled = value;
     }
 }

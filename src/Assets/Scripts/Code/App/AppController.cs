@@ -22,8 +22,6 @@ public class AppController : MonoBehaviour {
 
 	public static event System.Action OnInitialized = delegate{ };
 
-	private static System.Action qq;
-
 	public GameObject GetGameObject() {
 		return gameObject;
 	}
@@ -95,7 +93,7 @@ public class AppController : MonoBehaviour {
 	}
 
 	void InitAdManager() {
-		AdSettings adSettings = AdSettings.GetInstance();
+		AdSettings.GetInstance();
 		bool hasRemoveAdItem = MelvoVel.Store.StoreManager.HasBought("com.thecyravan.boowee.removead");
 		if(hasRemoveAdItem) {
 			ModalManager.DisplayRestorePurchaseModal(true);
