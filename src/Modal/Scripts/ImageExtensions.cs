@@ -92,9 +92,9 @@ public static class ImageExtensions
         renderer.sprite = sprite;
     }
 
-    public static void ChangeSprite(this Image renderer, Sprite sprite)
+    public static void ChangeSprite(this Image image, Sprite sprite)
     {
-        renderer.sprite = sprite;
+        image.sprite = sprite;
     }
 
     public static float LeftEdge(this SpriteRenderer spriteRenderer)

@@ -144,16 +144,16 @@ public class ModalBox : MonoBehaviour
         }
     }
 
-    private void SetText(Text text, string @string)
+    private void SetText(Text text, string value)
     {
-        if (string.IsNullOrEmpty(@string))
+        if (string.IsNullOrEmpty(value))
         {
             text.gameObject.SetActive(false);
         }
         else
         {
             text.gameObject.SetActive(true);
-            text.text = @string;
+            text.text = value;
         }
     }
     private void SetOverlayAlpha(float alpha)

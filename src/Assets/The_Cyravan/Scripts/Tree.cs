@@ -4,19 +4,19 @@ public class Tree : MonoBehaviour
 {
 	public float frequency;
 	public float distance;
-	float z;
-	Vector3 temp;
-	Transform t;
+	float phase;
+	Vector3 angles;
+	Transform cachedTransform;
 
 	void Start()
 	{
-		t = transform;
+		cachedTransform = transform;
 	}
 
 	public void Run()
 	{
-		z += Time.deltaTime * frequency;
-		temp.z = Mathf.Sin (z) * distance;
-		t.localRotation = Quaternion.Euler (temp);
+		phase += Time.deltaTime * frequency;
+		angles.z = Mathf.Sin (phase) * distance;
+		cachedTransform.localRotation = Quaternion.Euler (angles);
 	}
 }

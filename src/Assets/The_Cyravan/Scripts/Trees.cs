@@ -3,16 +3,16 @@ using UnityEngine;
 public class Trees : MonoBehaviour
 {
 	public Tree[] trees;
-	int i, t;
+	int i, treeCount;
 	
 	void Start ()
 	{
-		t = trees.Length;		
+		treeCount = trees.Length;		
 	}
 	
 	void Update ()
 	{
-		for(i = 0; i < t; i++)
+		for(i = 0; i < treeCount; i++)
 		{
 			trees[i].Run();
 		}

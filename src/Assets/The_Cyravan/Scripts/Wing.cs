@@ -11,17 +11,17 @@ public class Wing : MonoBehaviour
 	public SpriteRenderer leftSprite;
 	public SpriteRenderer rightSprite;
 
-	float z;
+	float phase;
 	public bool rotate;
-	Vector3 temp;
+	Vector3 angles;
 
 	void Update ()
 	{	if (rotate) {
-						z += Time.deltaTime * frequency;
-						temp.z = Mathf.Sin (z) * distance;
-						leftT.localRotation = Quaternion.Euler (temp);
-						temp.z = Mathf.Sin (z) * distance * -1;
-						rightT.localRotation = Quaternion.Euler (temp);
+						phase += Time.deltaTime * frequency;
+						angles.z = Mathf.Sin (phase) * distance;
+						leftT.localRotation = Quaternion.Euler (angles);
+						angles.z = Mathf.Sin (phase) * distance * -1;
+						rightT.localRotation = Quaternion.Euler (angles);
 				}
 	}
 
@@ -35,10 +35,10 @@ public class Wing : MonoBehaviour
 		return Random.Range (0, 100) < 30 ? true : false;
 	}
 
-	public void SetActive(bool b)
+	public void SetActive(bool value)
 	{
-		gameObject.SetActive (b);
-		collider2D.enabled = b;
-		rotate = b;
+		gameObject.SetActive (value);
+		collider2D.enabled = value;
+		rotate = value;
 	}
 }

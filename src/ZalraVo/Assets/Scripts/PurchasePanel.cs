@@ -69,7 +69,7 @@ public class PurchasePanel : Panel, IStoreBalanceChangeHandler, IStoreBalanceIns
 	#region  Positions
 	
 	private Vector2 lockItemNamePos = new Vector2(6f, -70f);
-	private Vector2 unlocktemNamePos = new Vector2(6f, -65f);
+	private Vector2 unlockItemNamePos = new Vector2(6f, -65f);
 	
 	#endregion
 	
@@ -91,22 +91,20 @@ public class PurchasePanel : Panel, IStoreBalanceChangeHandler, IStoreBalanceIns
 		
 		if (items == null || items.Length <= 0)
 		{
-			items = new InventoryUiItem[holder.GetComponentsInChildren<InventoryUiItem>().Length];
 			items = holder.GetComponentsInChildren<InventoryUiItem>();
 		}
 		
 		if (storeItems == null || storeItems.Count <= 0)
 		{
-			storeItems = new System.Collections.Generic.List<IStoreItem>();
 			storeItems = StoreManager.GetStore(StoreName.Character).GetItems();
 		}
 
 		lastUseItemId = StoreManager.GetLastUseItemId(StoreName.Character);
 		
-		int length2 = items.Length;
-		int tISnapItemIndex = 0;
+		int itemCount = items.Length;
+		int selectedItemIndex = 0;
 		
-		for (int j = 0; j < length2; j++)
+		for (int j = 0; j < itemCount; j++)
 		{
 			hasBought = StoreManager.HasBought(items[j].id);
 			
@@ -122,14 +120,14 @@ public class PurchasePanel : Panel, IStoreBalanceChangeHandler, IStoreBalanceIns
 			if (hasBought && items[j].id.Equals(lastUseItemId))
 			{
 				Select(items[j], hasBought);
-				tISnapItemIndex = j;
+				selectedItemIndex = j;
 			}
 			
 			items[j].index = j;
 		}
 		
 		base.Open();
-		snapZoom.Init(items, tISnapItemIndex);
+		snapZoom.Init(items, selectedItemIndex);
 	}
 	
 	public override void Close()
@@ -162,8 +160,7 @@ public class PurchasePanel : Panel, IStoreBalanceChangeHandler, IStoreBalanceIns
 	public void OnStoreBalanceChanged(int currentBalance, int balanceAdded)
 	{
 		BuyUiItemByVideo();
-		int first = currentBalance - balanceAdded;
-		Helper.Animate(balanceText, this, 0.2f, first, currentBalance);
+		Helper.Animate(balanceText, this, 0.2f, currentBalance - balanceAdded, currentBalance);
 	}
 
 	public void OnStoreBalanceInsufficient(int balance)
@@ -224,13 +221,13 @@ public class PurchasePanel : Panel, IStoreBalanceChangeHandler, IStoreBalanceIns
 			self.OnStoreBalanceInsufficient(balance);
 			
 			bool hasBoughtAdRemovePackage = StoreManager.HasBought("com.thecyravan.boowee.removead");
-			bool areEuqaled = uiItem.Equals(self.lastClickedUiItem);
+			bool isLastClickedItem = uiItem.Equals(self.lastClickedUiItem);
 			
 			if (!hasBoughtAdRemovePackage) 
 			{
 				bool isRewardVideoAvailable = MelvoVel.Ads.AdManager.IsAvailableRewardVideo();
 				
-				if (isRewardVideoAvailable && !self.isVideoPurchaseButtonAnimating && !areEuqaled)
+				if (isRewardVideoAvailable && !self.isVideoPurchaseButtonAnimating && !isLastClickedItem)
 				{
 					self.isVideoPurchaseButtonAnimating = true;
 					self.ShowVideoPurchaseButton(uiItem);
@@ -340,7 +337,7 @@ public class PurchasePanel : Panel, IStoreBalanceChangeHandler, IStoreBalanceIns
 	{
 		uiItem.Unlock(unlockSprite); 
 		uiItem.itemImage.color = unlockColor;
-		uiItem.nameText.rectTransform.anchoredPosition = unlocktemNamePos;
+		uiItem.nameText.rectTransform.anchoredPosition = unlockItemNamePos;
 	}
 
 	public void ShowVideoPurchaseButton(InventoryUiItem uiItem)

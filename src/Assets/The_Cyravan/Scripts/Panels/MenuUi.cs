@@ -107,7 +107,7 @@ public class MenuUi : UiView, IAdCloseHandler, IAdRewardHandler, IGameDidEndHand
 		StatManager.AddTotalTimeSpent(elapsedTime);
 		int totalPlayed = StatManager.GetTotalPlayed();
 		int bestScore = StatManager.GetBestScore();
-		GameCenterManager.ReportScore(LevelManager.GetSelectedLevelIndex(), (long)currentScore, null);
+		GameCenterManager.ReportScore(LevelManager.GetSelectedLevelIndex(), currentScore, null);
 
 		FBActionHandler.Instance.SendScore (bestScore);
 
@@ -246,9 +246,9 @@ public class MenuUi : UiView, IAdCloseHandler, IAdRewardHandler, IGameDidEndHand
 		player.gameObject.SetActive(true);
 		player.ResetPlayer();
 
-		Character ch = StoreManager.GetLastUseItem(StoreName.Character) as Character;
+		Character character = StoreManager.GetLastUseItem(StoreName.Character) as Character;
 
-		Player.ReloadCurrentPlayerData(ch);
+		Player.ReloadCurrentPlayerData(character);
 
 		smoothFollow = mainCamera.GetComponent<SmoothFollow>();
 		player.smoothFollow = smoothFollow;
@@ -364,14 +364,14 @@ public class MenuUi : UiView, IAdCloseHandler, IAdRewardHandler, IGameDidEndHand
 		SoundManager.Play(SoundName.Button);
 	}
 	
-	private void ExpertVideoReviveModalCancelAction()
+	private void ExpertReviveModalCancelAction()
 	{
 		int balance = StoreManager.GetBalance();
 		int currentScore = StatManager.GetCurrentScore();
 		int bestScore = StatManager.GetBestScore();
-		bool reward = AdManager.IsAvailableRewardVideo();
+		bool isVideoAvailable = AdManager.IsAvailableRewardVideo();
 		
-		SchemeManager.SchemeType scheme = SchemeManager.PeriodicReviveScheme(balance, currentScore, bestScore, reward);
+		SchemeManager.SchemeType scheme = SchemeManager.PeriodicReviveScheme(balance, currentScore, bestScore, isVideoAvailable);
 		SchemeManager.RaiseExpertPeriodicSchemeEvent(scheme);
 	}
 
@@ -382,7 +382,7 @@ public class MenuUi : UiView, IAdCloseHandler, IAdRewardHandler, IGameDidEndHand
 	      	SchemeManager.SetPendingScheme(SchemeManager.SchemeType.ExpertCoinRevive);
 	      	AnalyticsService.Report("Expert_Revival_Took_By_Coin");
 	      	Play(true); 
-	      }, ExpertVideoReviveModalCancelAction);
+	      }, ExpertReviveModalCancelAction);
 	}
 
 	public void OnExpertVideoReviveScheme()
@@ -392,7 +392,7 @@ public class MenuUi : UiView, IAdCloseHandler, IAdRewardHandler, IGameDidEndHand
 	      	SchemeManager.SetPendingScheme(SchemeManager.SchemeType.ExpertVideoRevive);
 	      	AnalyticsService.Report("Expert_Revival_Took_By_Video");
 		    Play(true);
-		}, ExpertVideoReviveModalCancelAction);
+		}, ExpertReviveModalCancelAction);
 	}
 
 	public void OnPendingPeriodicCoinScheme(int tookAmount)

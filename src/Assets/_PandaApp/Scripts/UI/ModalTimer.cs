@@ -7,10 +7,10 @@ public class ModalTimer : MonoBehaviour
 {
     public bool isActive
     {
-        get { return isSet; }
+        get { return isRunning; }
     }
     
-    bool isSet;
+    bool isRunning;
     float counter;
     float time;
     Action timeOutAction;
@@ -34,21 +34,21 @@ public class ModalTimer : MonoBehaviour
     public void Run()
     {
         enabled = true;
-        isSet = true;
+        isRunning = true;
     }
 
     public void Stop()
     {
-        if (isSet)
+        if (isRunning)
         {
             enabled = false;
-            isSet = false;
+            isRunning = false;
         }
     }
 
     void Update()
     {
-        if (isSet)
+        if (isRunning)
         {
             counter += Time.deltaTime;
             if (counter <= time)
@@ -57,7 +57,7 @@ public class ModalTimer : MonoBehaviour
             }
             else
             {
-                isSet = false;
+                isRunning = false;
                 timeOutAction();
                 enabled = false;
             }

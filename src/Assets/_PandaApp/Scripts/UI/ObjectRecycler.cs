@@ -19,7 +19,7 @@ public class ObjectRecycler <T> where T : MonoBehaviour
 
         for (int i = 0; i < totalObject; i++)
         {
-            T go = GameObject.Instantiate(objectToRecycle) as T;
+            T go = GameObject.Instantiate(objectToRecycle);
             go.transform.SetParent(parentObject.transform, true);
             go.gameObject.SetActive(false);
             objectList.Add(go);
@@ -28,7 +28,7 @@ public class ObjectRecycler <T> where T : MonoBehaviour
 
     public T GetFreeObject()
     {
-        T r = null;
+        T freeObject = null;
         total = objectList.Count;
         
         for (int i = 0; i < total; i++)
@@ -37,35 +37,35 @@ public class ObjectRecycler <T> where T : MonoBehaviour
             {
                 if (!objectList[i].gameObject.activeSelf)
                 {
-                    r = objectList[i];
+                    freeObject = objectList[i];
                     break;
                 }
             }
         }
 
-        if (r == null)
+        if (freeObject == null)
         {
-            r = GameObject.Instantiate(objectToRecycle) as T;
-            r.transform.SetParent(parent.transform, true);
-            objectList.Add(r);
-            r.gameObject.SetActive(true);
+            freeObject = GameObject.Instantiate(objectToRecycle);
+            freeObject.transform.SetParent(parent.transform, true);
+            objectList.Add(freeObject);
+            freeObject.gameObject.SetActive(true);
         }
 
-        return r;
+        return freeObject;
     }
 
     public List<T> GetActiveObjects()
     {
-        List<T> l = new List<T>();
+        List<T> activeObjects = new List<T>();
         for (int i = 0; i < objectList.Count; i++)
         {
             if (objectList[i] != null && objectList[i].gameObject.activeSelf)
             {
-                l.Add(objectList[i]);
+                activeObjects.Add(objectList[i]);
             }
         }
 
-        return l;
+        return activeObjects;
     }
 
     public List<T> GetObjectList()
@@ -78,11 +78,11 @@ public class ObjectRecycler <T> where T : MonoBehaviour
         return objectList.Count;
     }
 
-    public void SetActive(bool b)
+    public void SetActive(bool value)
     {
         for (int i = 0; i < objectList.Count; i++)
         {
-            objectList[i].gameObject.SetActive(b);
+            objectList[i].gameObject.SetActive(value);
         }
     }
 
@@ -92,7 +92,7 @@ public class ObjectRecycler <T> where T : MonoBehaviour
 
         for (int i = 0; i < amount; i++)
         {
-            T go = GameObject.Instantiate(objectToRecycle) as T;
+            T go = GameObject.Instantiate(objectToRecycle);
             go.transform.SetParent(parent.transform, true);
             go.gameObject.SetActive(false);
             objectList.Add(go);

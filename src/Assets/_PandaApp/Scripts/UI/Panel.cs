@@ -65,24 +65,24 @@ public class Panel : MonoBehaviour
         }
     }
 
-    void LoopObjects(GameObject[] objs, bool hideOrShow)
+    void SetObjectsActive(GameObject[] objs, bool active)
     {
         total = objs.Length;
 
         for (int i = 0; i < total; i++)
-            objs[i].SetActive(hideOrShow);
+            objs[i].SetActive(active);
     }
 
     public virtual void OnOpenStart()
     {
-        LoopObjects(objectsToHideOnOpen, false);
-        LoopObjects(objectsToShowOnOpen, true);
+        SetObjectsActive(objectsToHideOnOpen, false);
+        SetObjectsActive(objectsToShowOnOpen, true);
     }
 
     public virtual void OnCloseStart()
     {
-        LoopObjects(objectsToHideOnClose, false);
-        LoopObjects(objectsToShowOnClose, true);
+        SetObjectsActive(objectsToHideOnClose, false);
+        SetObjectsActive(objectsToShowOnClose, true);
     }
 
     public virtual void OnOpenFinish()
@@ -90,8 +90,8 @@ public class Panel : MonoBehaviour
         UiManager.eligibleForClick = true;
         isOpen = true;
 
-        LoopObjects(objectsToHideOnOpenFinish, false);
-        LoopObjects(objectsToShowOnOpenFinish, true);
+        SetObjectsActive(objectsToHideOnOpenFinish, false);
+        SetObjectsActive(objectsToShowOnOpenFinish, true);
     }
 
     public virtual void OnCloseFinish()
@@ -99,8 +99,8 @@ public class Panel : MonoBehaviour
         UiManager.eligibleForClick = true;
         panel.SetActive(false);
 
-        LoopObjects(objectsToHideOnCloseFinish, false);
-        LoopObjects(objectsToShowOnCloseFinish, true);
+        SetObjectsActive(objectsToHideOnCloseFinish, false);
+        SetObjectsActive(objectsToShowOnCloseFinish, true);
     }
 
     public virtual void SetActive(bool b)

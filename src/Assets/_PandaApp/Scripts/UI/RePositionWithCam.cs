@@ -19,13 +19,13 @@ public class RePositionWithCam : MonoBehaviour
 
     Vector3 GetPosition()
     {
-        int isRightTop = position == Position.Left || position == Position.Bottom ? -1 : 1;
+        int sign = position == Position.Left || position == Position.Bottom ? -1 : 1;
         Vector3 p = Vector3.zero;
 
         if (position == Position.Left || position == Position.Right)
-            p = new Vector3(GetCameraHorizontalExtent() * isRightTop + offsetX, offsetY, transform.position.z);
+            p = new Vector3(GetCameraHorizontalExtent() * sign + offsetX, offsetY, transform.position.z);
         else if (position == Position.Top || position == Position.Bottom)
-            p = new Vector3(offsetX, GetCameraVerticalExtent() * isRightTop + offsetY, transform.position.z);
+            p = new Vector3(offsetX, GetCameraVerticalExtent() * sign + offsetY, transform.position.z);
 
         return p;
     }
