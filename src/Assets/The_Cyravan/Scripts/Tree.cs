@@ -5,18 +5,18 @@ public class Tree : MonoBehaviour
 	public float frequency;
 	public float distance;
 	float phase;
-	Vector3 angles;
-	Transform cachedTransform;
+	Vector3 temp;
+	Transform t;
 
 	void Start()
 	{
-		cachedTransform = transform;
+		t = transform;
 	}
 
 	public void Run()
 	{
 		phase += Time.deltaTime * frequency;
-		angles.z = Mathf.Sin (phase) * distance;
-		cachedTransform.localRotation = Quaternion.Euler (angles);
+		temp.z = Mathf.Sin (phase) * distance;
+		t.localRotation = Quaternion.Euler (temp);
 	}
 }

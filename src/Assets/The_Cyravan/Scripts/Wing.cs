@@ -13,15 +13,15 @@ public class Wing : MonoBehaviour
 
 	float phase;
 	public bool rotate;
-	Vector3 angles;
+	Vector3 temp;
 
 	void Update ()
 	{	if (rotate) {
 						phase += Time.deltaTime * frequency;
-						angles.z = Mathf.Sin (phase) * distance;
-						leftT.localRotation = Quaternion.Euler (angles);
-						angles.z = Mathf.Sin (phase) * distance * -1;
-						rightT.localRotation = Quaternion.Euler (angles);
+						temp.z = Mathf.Sin (phase) * distance;
+						leftT.localRotation = Quaternion.Euler (temp);
+						temp.z = Mathf.Sin (phase) * distance * -1;
+						rightT.localRotation = Quaternion.Euler (temp);
 				}
 	}
 

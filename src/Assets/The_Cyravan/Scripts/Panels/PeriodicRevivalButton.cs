@@ -36,16 +36,16 @@ public class PeriodicRevivalButton : MonoBehaviour
 		return gameObject.activeSelf;
 	}
 
-	public void SetActive(bool b)
+	public void SetActive(bool value)
 	{
-		gameObject.SetActive (b);
+		gameObject.SetActive (value);
 	}
 
-	public void SetActive(bool b, Type type)
+	public void SetActive(bool value, Type type)
 	{
-		gameObject.SetActive (b);
+		gameObject.SetActive (value);
 
-		if(b && type == Type.Coin)
+		if(value && type == Type.Coin)
 		{
 			this.type = type;
 			coinIcon.SetActive(true);
@@ -53,7 +53,7 @@ public class PeriodicRevivalButton : MonoBehaviour
 
 			AnalyticsService.Report("Periodic_Revival_Offered_By_Coin");
 		}
-		else if(b && type == Type.Video)
+		else if(value && type == Type.Video)
 		{
 			this.type = type;
 			coinIcon.SetActive(false);

@@ -103,10 +103,10 @@ public class Panel : MonoBehaviour
         SetObjectsActive(objectsToShowOnCloseFinish, true);
     }
 
-    public virtual void SetActive(bool b)
+    public virtual void SetActive(bool value)
     {
-        isOpen = b;
-        panel.SetActive(b);
+        isOpen = value;
+        panel.SetActive(value);
     }
     
     public virtual void Close()
