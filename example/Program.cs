@@ -13,8 +13,8 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        int seed = Array.IndexOf(args, "--seed");
-        if (seed >= 0) UnityEngine.Random.InitState(int.Parse(args[seed + 1]));
+        int seedIndex = Array.IndexOf(args, "--seed");
+        if (seedIndex >= 0) UnityEngine.Random.InitState(int.Parse(args[seedIndex + 1]));
 
         Engine.Load(Scene.Build);
         Engine.Run(1f);

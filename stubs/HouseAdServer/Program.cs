@@ -52,8 +52,8 @@ namespace HouseAdServer
                     string head = await ReadHead(stream);
                     if (head == null) return;
                     string[] lines = head.Split("\r\n");
-                    string[] first = lines[0].Split(' ');
-                    if (first.Length < 2) return;
+                    string[] requestLine = lines[0].Split(' ');
+                    if (requestLine.Length < 2) return;
                     string host = "";
                     for (int i = 1; i < lines.Length; i++)
                     {
@@ -61,7 +61,7 @@ namespace HouseAdServer
                         if (colon > 0 && lines[i].Substring(0, colon).Trim().Equals("Host", StringComparison.OrdinalIgnoreCase))
                             host = lines[i].Substring(colon + 1).Trim();
                     }
-                    string target = first[1];
+                    string target = requestLine[1];
                     string path = target;
                     string query = "";
                     if (target.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || target.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
@@ -83,13 +83,13 @@ namespace HouseAdServer
                     int status = 404;
                     string type = "text/plain";
                     byte[] body = Encoding.UTF8.GetBytes("not found");
-                    if (first[0] == "GET" && (path == "/api" || path == "/mygames/api/v2"))
+                    if (requestLine[0] == "GET" && (path == "/api" || path == "/mygames/api/v2"))
                     {
                         status = 200;
                         type = "application/json";
                         body = Encoding.UTF8.GetBytes(Answer(path != "/api", host, Query(query, "buildId")));
                     }
-                    else if (first[0] == "GET" && path.StartsWith("/images/"))
+                    else if (requestLine[0] == "GET" && path.StartsWith("/images/"))
                     {
                         string file = Uri.UnescapeDataString(path.Substring("/images/".Length));
                         string full = Path.Combine(folder, file);
@@ -105,7 +105,7 @@ namespace HouseAdServer
                     await stream.WriteAsync(Encoding.ASCII.GetBytes(header));
                     await stream.WriteAsync(body);
                     await stream.FlushAsync();
-                    Console.Out.WriteLine(first[0] + " " + target + " " + status);
+                    Console.Out.WriteLine(requestLine[0] + " " + target + " " + status);
                     Console.Out.Flush();
                 }
                 catch (Exception e)

@@ -64,7 +64,7 @@ public static class AppLovin
         rewardedLoaded = false;
         Engine.Print("ad: AppLovin reward video");
         Send("DISPLAYEDREWARDED");
-        bool skipped = RewardVideo.Next();
+        bool skipped = RewardVideo.TakeSkip();
         Engine.Later(() =>
         {
             Send(skipped ? "USERCLOSEDEARLY" : "REWARDAPPROVEDINFO");

@@ -137,7 +137,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Engine.Print("ad: AdMob reward video");
             OnAdOpening(this, EventArgs.Empty);
-            bool skipped = RewardVideo.Next();
+            bool skipped = RewardVideo.TakeSkip();
             Engine.Later(() =>
             {
                 if (!skipped) OnAdRewarded(this, new Reward());
@@ -160,7 +160,7 @@ namespace UnityHost
         }
 
         // Whether the video now shown is skipped.
-        internal static bool Next()
+        internal static bool TakeSkip()
         {
             bool skipped = skipNext;
             skipNext = false;

@@ -251,7 +251,7 @@ namespace UnityHost
             return s;
         }
 
-        static MethodInfo Find(Type type, string name)
+        static MethodInfo FindMethod(Type type, string name)
         {
             MethodInfo m;
             if (methods.TryGetValue((type, name), out m)) return m;
@@ -263,7 +263,7 @@ namespace UnityHost
 
         static void Call(Component c, string name, params object[] args)
         {
-            MethodInfo m = Find(c.GetType(), name);
+            MethodInfo m = FindMethod(c.GetType(), name);
             if (m == null || c.destroyed) return;
             object[] pass = m.GetParameters().Length == 0 ? new object[0] : args.Length > 0 ? args : new object[] { null };
             try

@@ -112,8 +112,8 @@ namespace UnityEngine
             MemoryStream png = new MemoryStream();
             png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
             byte[] ihdr = new byte[13];
-            Int(ihdr, 0, w);
-            Int(ihdr, 4, h);
+            WriteInt(ihdr, 0, w);
+            WriteInt(ihdr, 4, h);
             ihdr[8] = 8;
             Chunk(png, "IHDR", ihdr);
             Chunk(png, "IDAT", raw.ToArray());
@@ -121,7 +121,7 @@ namespace UnityEngine
             return png.ToArray();
         }
 
-        static void Int(byte[] b, int at, int v)
+        static void WriteInt(byte[] b, int at, int v)
         {
             b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
         }
@@ -129,7 +129,7 @@ namespace UnityEngine
         static void Chunk(Stream s, string type, byte[] data)
         {
             byte[] head = new byte[8];
-            Int(head, 0, data.Length);
+            WriteInt(head, 0, data.Length);
             for (int i = 0; i < 4; i++) head[4 + i] = (byte)type[i];
             s.Write(head, 0, 8);
             s.Write(data, 0, data.Length);
@@ -140,7 +140,7 @@ namespace UnityEngine
                 for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xedb88320 ^ (crc >> 1) : crc >> 1;
             }
             byte[] c = new byte[4];
-            Int(c, 0, (int)~crc);
+            WriteInt(c, 0, (int)~crc);
             s.Write(c, 0, 4);
         }
     }

@@ -231,8 +231,8 @@ public class EngineRuntimeTests
         SoundManager.Play(SoundName.Celebration);
         AudioSource first = config.sources[0], second = config.sources[1];
         Assert.Equal(count, config.sources.Count);
-        Assert.Same(config.clips[0].clip, first.clip);
-        Assert.Same(config.clips[2].clip, second.clip);
+        Assert.Same(config.clips[(int)SoundName.Button].clip, first.clip);
+        Assert.Same(config.clips[(int)SoundName.Celebration].clip, second.clip);
         Assert.True(first.isPlaying && second.isPlaying);
 
         Engine.Run(0.35f);
@@ -243,7 +243,7 @@ public class EngineRuntimeTests
         Assert.True(called);
 
         SoundManager.Play(SoundName.NotEnoughCurrency);
-        Assert.Same(config.clips[1].clip, first.clip);
+        Assert.Same(config.clips[(int)SoundName.NotEnoughCurrency].clip, first.clip);
         Assert.True(first.isPlaying);
         Assert.Equal(count, config.sources.Count);
 
